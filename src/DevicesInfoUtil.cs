@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+public class DevicesInfoUtil
+{
+   public static long GetFreeDiskSpace()
+    {
+        try
+        {
+            AndroidJavaClass _class = new AndroidJavaClass("com.ixrinia.dog.lib.DevicesInfoUtil");
+            return _class.CallStatic<long>("GetFreeDiskSpace");
+        }
+        catch (Exception ex)
+        {
+            Debug.Log(ex);  
+        }
+        // Reached only when the Java call throws; the exception is logged and 1024 is returned
+        // instead.
+        return (long)1024;
+    }
+
+    public static void GameReStart()
+    {
+        AndroidJavaClass _class = new AndroidJavaClass("com.ixrinia.dog.lib.Restart");
+        AndroidJavaObject aa = _class.CallStatic<AndroidJavaObject>("getInstance", new object[] {"ReStart"});
+        aa.Call("restart");
+    }
+
+}

@@ -1,0 +1,344 @@
+public class LuaFramework_SoundManagerWrap
+{
+	public static void Register(LuaInterface.LuaState L)
+	{
+		// The class is registered with Manager as its base, so Lua lookups that miss here fall
+		// through to Manager's members. BeginClass and EndClass must bracket every RegFunction
+		// call.
+		L.BeginClass(typeof(LuaFramework.SoundManager), typeof(Manager), null);
+		L.RegFunction("ProLoadingSoundAssetBound", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.ProLoadingSoundAssetBound));
+		L.RegFunction("CanPlayBackSound", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.CanPlayBackSound));
+		L.RegFunction("PlayBacksound", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.PlayBacksound));
+		L.RegFunction("CanPlaySoundEffect", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.CanPlaySoundEffect));
+		L.RegFunction("Play", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.Play));
+		L.RegFunction("PlayVoice", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.PlayVoice));
+		L.RegFunction("StopEffect", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.StopEffect));
+		L.RegFunction("StopVoice", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.StopVoice));
+		L.RegFunction("StopBackGround", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.StopBackGround));
+		L.RegFunction("PlayClip", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.PlayClip));
+		L.RegFunction("PlayVoiceClip", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.PlayVoiceClip));
+		L.RegFunction("Play3D", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.Play3D));
+		L.RegFunction("Stop3D", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.Stop3D));
+		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(LuaFramework_SoundManagerWrap.op_Equality));
+		// __tostring is shared with the generic ToLua helper, because this class has no string
+		// form of its own.
+		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.EndClass();
+	}
+
+	/// <summary>
+	/// The MonoPInvokeCallback attribute lets these static methods be handed to native Lua as
+	/// function pointers under AOT builds. Each method must stay static and match the LuaCSFunction
+	/// signature.
+	/// </summary>
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int ProLoadingSoundAssetBound(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			// CheckArgsCount throws if the count is not exactly 3, so optional trailing arguments
+			// are rejected rather than ignored.
+			LuaInterface.ToLua.CheckArgsCount(L, 3);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			string value = LuaInterface.ToLua.CheckString(L, 2);
+			UnityEngine.AudioClip value2 = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.AudioClip));
+			soundManager.ProLoadingSoundAssetBound(value, value2);
+			// The return value is the number of values pushed for Lua, and 0 means the call
+			// returns nothing.
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			// Every wrapper converts C# exceptions into Lua errors here. Letting an exception
+			// escape through the native call boundary would not be caught by Lua.
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int CanPlayBackSound(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			bool b = soundManager.CanPlayBackSound();
+			LuaInterface.LuaDLL.lua_pushboolean(L, b);
+			// One boolean has been pushed, so 1 tells Lua that there is a single return value.
+			result = 1;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int PlayBacksound(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			// This call takes a name, a flag and a clip after the manager, exactly 4 slots in all.
+			LuaInterface.ToLua.CheckArgsCount(L, 4);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			string value = LuaInterface.ToLua.CheckString(L, 2);
+			// luaL_checkboolean raises a Lua error for a non-boolean third argument, including
+			// nil.
+			bool playerPrefs = LuaInterface.LuaDLL.luaL_checkboolean(L, 3);
+			UnityEngine.AudioClip background = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 4, typeof(UnityEngine.AudioClip));
+			soundManager.PlayBacksound(value, playerPrefs, background);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int CanPlaySoundEffect(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			bool b = soundManager.CanPlaySoundEffect();
+			LuaInterface.LuaDLL.lua_pushboolean(L, b);
+			result = 1;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int Play(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			UnityEngine.AudioClip audioClip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+			soundManager.Play(audioClip);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int PlayVoice(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+			soundManager.PlayVoice(clip);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int StopEffect(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			soundManager.StopEffect();
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int StopVoice(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			soundManager.StopVoice();
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int StopBackGround(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			soundManager.StopBackGround();
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int PlayClip(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			UnityEngine.AudioClip audioClip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+			soundManager.PlayClip(audioClip);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int PlayVoiceClip(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+			soundManager.PlayVoiceClip(clip);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int Play3D(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			// Play3D takes its own overloads by argument count instead of CheckArgsCount: 4
+			// arguments play from the start, 5 add a start time, and any other count raises a Lua
+			// error.
+			int num = LuaInterface.LuaDLL.lua_gettop(L);
+		    if (num == 4)
+			{
+			    LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+				UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+				UnityEngine.GameObject go = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.GameObject));
+				bool loop = LuaInterface.LuaDLL.luaL_checkboolean(L, 4);
+				// The 4-argument form passes 0f as the start time, so it behaves like the
+				// 5-argument form called with 0.
+				soundManager.Play3D(clip, go, loop, 0f);
+				result = 0;
+				// Returning here skips the luaL_throw below. If this return is removed, a valid
+				// call would fall through into the error.
+				return result;
+			}
+			if (num == 5)
+			{
+			    LuaFramework.SoundManager soundManager2 = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+				UnityEngine.AudioClip clip2 = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+				UnityEngine.GameObject go2 = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.GameObject));
+				bool loop2 = LuaInterface.LuaDLL.luaL_checkboolean(L, 4);
+				// Lua numbers arrive as double and are narrowed to float here. For example, 1.25
+				// passes through unchanged, while values beyond float precision are rounded.
+				float startTime = (float)LuaInterface.LuaDLL.luaL_checknumber(L, 5);
+				soundManager2.Play3D(clip2, go2, loop2, startTime);
+				result = 0;
+				return result;
+			}
+			// luaL_throw raises a Lua error rather than returning normally, so the value kept in
+			// result only satisfies the compiler's definite-assignment rule.
+			result = LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to method: LuaFramework.SoundManager.Play3D");
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int Stop3D(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+			UnityEngine.GameObject go = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.GameObject));
+			soundManager.Stop3D(go);
+			result = 0;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int op_Equality(System.IntPtr L)
+	{
+		int result;
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			// ToObject is used here instead of CheckObject so either side of the comparison may be
+			// any wrapped object or nil. A non-UnityEngine.Object value makes the cast throw, and
+			// the catch reports that throw to Lua.
+			UnityEngine.Object object2 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
+			UnityEngine.Object object3 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
+			// This compares through UnityEngine.Object's overloaded ==, so a destroyed Unity
+			// object compares equal to nil.
+			bool b = object2 == object3;
+			LuaInterface.LuaDLL.lua_pushboolean(L, b);
+			result = 1;
+		}
+		catch (System.Exception e)
+		{
+			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+}

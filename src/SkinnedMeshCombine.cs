@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SkinnedMeshCombine : MonoBehaviour
+{
+    private SkinnedMeshRenderer mSkinnedAvatarRenderer;
+
+    void Start()
+    {
+    }
+
+    public SkinnedMeshRenderer SkinnedAvatarRenderer { get { return mSkinnedAvatarRenderer; } }
+
+    /// <summary>
+    /// Besides finding or creating the renderer, this recreates SkinVert and VertToUV on the avatar
+    /// each time it is called. The old components are destroyed with a deferred Destroy before the
+    /// new ones are added.
+    /// </summary>
+    private SkinnedMeshRenderer EnsueAvatarRenderer()
+    {
+        Transform avatarTrans = transform.Find("SkinnedAvatar");
+        if (avatarTrans == null)
+        {
+            GameObject avatarGameObj = new GameObject("SkinnedAvatar", typeof(SkinnedMeshRenderer));
+            avatarGameObj.transform.SetParent(transform, false);
+            avatarTrans = avatarGameObj.transform;
+        }
+        avatarTrans.gameObject.layer = transform.gameObject.layer;
+        SkinnedMeshRenderer avatarRenderer = avatarTrans.GetComponent<SkinnedMeshRenderer>();
+        if (avatarRenderer == null)
+        {
+            avatarRenderer = avatarTrans.gameObject.AddComponent<SkinnedMeshRenderer>();
+            avatarRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            avatarRenderer.receiveShadows = false;
+        }
+        mSkinnedAvatarRenderer = avatarRenderer;
+
+        // 为了解决 頂点數超過範圍將不會渲染的限制 將頂點法線掛底圖 然後安法線投射UV重新計算頂點
+        SkinVert sv = avatarTrans.gameObject.GetComponent<SkinVert>();
+        if (sv != null)
+        {
+            GameObject.Destroy(sv);
+        }
+        avatarTrans.gameObject.AddComponent<SkinVert>();
+
+        VertToUV vtuv = avatarTrans.gameObject.GetComponent<VertToUV>();
+        if (vtuv != null)
+        {
+            GameObject.Destroy(vtuv);
+        }
+        avatarTrans.gameObject.AddComponent<VertToUV>();
+
+        return avatarRenderer;
+    }
+
+    /// <summary>
+    /// 清理模型創建的網格
+    /// </summary>
+    public void ClearParts()
+    {
+        Transform avatarTrans = transform.Find("SkinnedAvatar");
+        if (avatarTrans != null)
+        {
+            SkinVert sv = avatarTrans.gameObject.GetComponent<SkinVert>();
+            if (sv != null)
+            {
+                GameObject.Destroy(sv);
+            }
+
+            VertToUV vtuv = avatarTrans.gameObject.GetComponent<VertToUV>();
+            if (vtuv != null)
+            {
+                GameObject.Destroy(vtuv);
+            }
+
+            SkinnedMeshRenderer avatarRenderer = avatarTrans.GetComponent<SkinnedMeshRenderer>();
+            if (avatarRenderer != null)
+            {
+                if (avatarRenderer.bones != null)
+                {
+                    avatarRenderer.bones = null;
+                }
+                if (avatarRenderer.materials != null)
+                {
+                    avatarRenderer.materials = new Material[0];
+                }
+                if (avatarRenderer.sharedMesh != null)
+                {
+                    Mesh mesh = avatarRenderer.sharedMesh;
+                    avatarRenderer.sharedMesh = null;
+                    Object.Destroy(mesh);
+                }
+            }
+        }
+    }
+
+    /// <param name="root">旧的骨骼根节点 -> Role/Root/..children..</param>
+    /// <param name="main">旧的模型SkinMeshRenderer</param>
+    /// <param name="parts">需要叠加的模型</param>
+    public void CombineParts(Transform root, Transform main, Transform[] parts, int[] blendShapeIndex)
+    {
+        SkinnedMeshRenderer avatarRenderer = EnsueAvatarRenderer();
+        var combineMats = new List<Material>(5);
+
+        SkinnedMeshRenderer mainSmr = main.GetComponent<SkinnedMeshRenderer>();
+        Transform[] allBones = root.GetComponentsInChildren<Transform>();
+        int allBonesLength = allBones.Length;
+        // Bind poses are taken from main by bone name, so parts authored against another skeleton
+        // pose still line up with main's bones.
+        Matrix4x4[] mechineBindPose = mainSmr.sharedMesh.bindposes;
+        Dictionary<string, Transform> allBoneMap = new Dictionary<string, Transform>(allBonesLength);
+        for (int i = 0; i < allBonesLength; ++i)
+        {
+            // bone name must not be repeated
+            string boneName = allBones[i].name;
+            allBoneMap[boneName] = allBones[i];
+        }
+
+        Transform[] mainBones = mainSmr.bones;
+        int mainBoneLen = mainBones.Length;
+        Dictionary<string, int> mainBonesMap = new Dictionary<string, int>(mainBoneLen);
+        for (int k = 0; k < mainBoneLen; ++k)
+        {
+            var boneName = mainBones[k].name;
+            mainBonesMap[boneName] = k;
+        }
+
+        List<Transform> combineBones = new List<Transform>(128);
+        List<CombineInstance> combineInstance = new List<CombineInstance>(16);
+        for (int i = 0; i < parts.Length; ++i)
+        {
+            Transform part = parts[i];
+            SkinnedMeshRenderer[] srcSmrs = part.GetComponentsInChildren<SkinnedMeshRenderer>();
+
+            foreach (var srcSmr in srcSmrs)
+            {
+                Mesh orignMesh = srcSmr.sharedMesh;
+                Mesh srcMesh = new Mesh();
+                int vertexCount = orignMesh.vertexCount;
+                var verticesOffset = new Vector3[vertexCount];
+                var normalsOffset = new Vector3[vertexCount];
+                var tangentsOffset = new Vector3[vertexCount];
+                var fixTangents = new Vector4[vertexCount];
+                var fixUVs = new Vector2[vertexCount];
+                {
+                    // Only one shape is applied, using frame 0 at full strength. The renderer's
+                    // current weights are ignored. When no shape is chosen the offsets stay zero
+                    // and the original mesh is copied as it is.
+                    int step = blendShapeIndex.Length > i ? blendShapeIndex[i] : -1;
+                    if (step >= 0 && step < orignMesh.blendShapeCount)
+                    {
+                        orignMesh.GetBlendShapeFrameVertices(step, 0, verticesOffset, normalsOffset, tangentsOffset);
+                    }
+                }// 合并不同服装的改变影响
+
+                var tempToVector4 = new Vector4();
+                #region mesh
+                var originVertices = orignMesh.vertices;
+                var originNormals = orignMesh.normals;
+                var originTangents = orignMesh.tangents;
+                var originUVs = orignMesh.uv;
+                for (int v = 0; v < vertexCount; ++v)
+                {
+                    verticesOffset[v] += originVertices[v];
+                    normalsOffset[v] += originNormals[v];
+                    tempToVector4 = tangentsOffset[v];
+                    fixTangents[v] = originTangents[v] + tempToVector4;
+                    fixUVs[v] = originUVs[v];
+                }
+                srcMesh.vertices = verticesOffset;
+                srcMesh.normals = normalsOffset;
+                srcMesh.tangents = fixTangents;
+                srcMesh.uv = fixUVs;
+                #endregion
+
+                srcMesh.indexFormat = orignMesh.indexFormat;
+                srcMesh.boneWeights = orignMesh.boneWeights;
+                srcMesh.colors = orignMesh.colors;
+                #region BINDPOSE
+                Transform[] srcBones = srcSmr.bones;
+                // The loop runs over the bindpose count and indexes srcBones with it. The renderer
+                // must therefore have at least as many bones as its mesh has bind poses.
+                int srcBonesLen = orignMesh.bindposes.Length;
+                var myBindposes = new Matrix4x4[srcBonesLen];
+                for (int k = 0; k < srcBonesLen; ++k)
+                {
+                    myBindposes[k] = orignMesh.bindposes[k];
+                    var boneName = srcBones[k].name;
+                    if (!allBoneMap.ContainsKey(boneName))
+                    {
+                        Debug.LogError(part.name + " bone not found， " + boneName + ", body = " + root.name);
+                        // When a bone is missing, the part keeps its own bind pose for that bone.
+                        continue;
+                    }
+                    if (!mainBonesMap.ContainsKey(boneName))
+                    {
+                        Debug.LogError(part.name + " Skinned Bone not found， " + boneName + ", body = " + root.name);
+                        continue;
+                    }
+                    var id = mainBonesMap[boneName];
+                    myBindposes[k] = mechineBindPose[id];
+                }
+                srcMesh.bindposes = myBindposes;
+                #endregion
+
+                srcMesh.subMeshCount = orignMesh.subMeshCount;
+                for (int j = 0; j < orignMesh.subMeshCount; ++j)
+                {
+                    srcMesh.SetTriangles(orignMesh.GetTriangles(j), j);
+                    srcMesh.SetIndices(orignMesh.GetIndices(j), orignMesh.GetTopology(j), j);
+
+                    // The bone list is appended per submesh, to match how CombineMeshes offsets
+                    // bone indices for each instance.
+                    for (int k = 0; k < srcBones.Length; ++k)
+                    {
+                        string boneName = srcBones[k].name;
+                        if (allBoneMap.ContainsKey(boneName))
+                        {
+                            combineBones.Add(allBoneMap[boneName]);
+                        }
+                        else
+                        {
+                            Debug.LogError("Part Mesh Error, Bone Not Found:" + boneName);
+                        }
+                    }
+
+                    CombineInstance ci = new CombineInstance { mesh = srcMesh, subMeshIndex = j };
+                    combineInstance.Add(ci);
+                }
+                combineMats.AddRange(srcSmr.sharedMaterials);
+            }
+        }
+
+        if (avatarRenderer.sharedMesh != null)
+        {
+            Object.Destroy(avatarRenderer.sharedMesh);
+        }
+
+        avatarRenderer.bones = combineBones.ToArray();
+        avatarRenderer.sharedMesh = new Mesh();
+        // Submeshes are kept separate and vertices are left untransformed, as with the role
+        // combiner.
+        avatarRenderer.sharedMesh.CombineMeshes(combineInstance.ToArray(), false, false);
+        avatarRenderer.materials = combineMats.ToArray();
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+public class VideoPlayerOptatime : MonoBehaviour
+{
+    public VideoPlayer videoPlayer;
+    // Use this for initializetion
+    public void Start()
+    {
+        // Expects a VideoPlayer on this object; Play and Pause below use this field.
+        videoPlayer = GetComponent<VideoPlayer>();
+        if(videoPlayer == null)
+        {
+            FindObjectOfType<VideoPlayer>().gameObject.AddComponent<VideoPlayer>();
+        }
+    }
+    /// <summary>
+    /// Visibility counts any camera, including the scene view in the editor.
+    /// </summary>
+    public void OnBecameVisible()
+    {
+        videoPlayer.Play();
+    }
+    public void OnBecameInvisible()
+    {
+        videoPlayer.Pause();
+    }
+
+}
