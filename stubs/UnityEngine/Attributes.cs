@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine's attributes, UnityEngine.iOS enums and the UnityEngine.SocialPlatforms namespace (the engine is not rebuilt here).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName) { }
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    public enum DeviceGeneration { Unknown = 0 }
+
+    [Flags]
+    public enum SystemGestureDeferMode { None = 0, TopEdge = 1, LeftEdge = 2, BottomEdge = 4, RightEdge = 8, All = 15 }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    // Placeholder: the game only names this namespace in a using directive.
+    public interface ISocialPlatform { }
+}
