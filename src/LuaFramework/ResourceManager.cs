@@ -58,6 +58,7 @@ namespace LuaFramework{
         {
             // Keeps this object across scene loads, so Update keeps ticking the plugin.
             DontDestroyOnLoad(this);
+            Update(); // sets up at once: UpdateMain uses the loader before the first frame
         }
 
         private string IdToPath(int resID)
@@ -139,7 +140,7 @@ namespace LuaFramework{
 
         private void Update()
         {
-            // One-time setup on the first frame. The delegates are assigned before Init, and the
+            // One-time setup on the first call, from Awake. The delegates are assigned before Init, and the
             // waiting Initialize callback runs only after Init returns.
             if (isInitialed == false)
             {
@@ -325,7 +326,7 @@ namespace LuaFramework{
         public bool Exists(string path)
         {
             
-           // The loader is created in the first Update, so this must not run before setup.
+           // The loader is created in Awake.
            string bundleString = mAssetBundleLoader.GetBundleName(path);    
             return bundleString != null;
         }

@@ -45,6 +45,8 @@ namespace com.ixrinia.plugin.res.debuger
         private void RefreshData()
         {
             m_ListView.ClearRowData();
+            m_ListView.AddRow("Asset", ResourceManager.Singleton.m_Queue.Count.ToString());
+            m_ListView.AddRow("Scene", ResourceManager.Singleton.m_SceneQueue.Count.ToString());
         }
         private void OnRowClickedListener(int row, int column)
         {
