@@ -16,6 +16,8 @@ class UpdateMain : MonoBehaviour {
     //释放资源
     public void CheckExtractResource()
     {
+        // The engine ticks the helper; updateManagerHelper stays null so Update does not tick it twice.
+        gameObject.AddComponent<UpdateManagrHelper>().onUpdateExit = OnInitialize;
     }
 
     void Update()
@@ -27,7 +29,8 @@ class UpdateMain : MonoBehaviour {
 
     void OnInitialize()
     {
-        // Cleared first so Update stops ticking the helper.
+        // Destroyed so the engine stops ticking the helper (its next tick would reset the loading bar to 0%).
+        Destroy(GetComponent<UpdateManagrHelper>());
         updateManagerHelper = null;
         // Tells the Lua side that start-up is done.
         LuaFramework.Util.CallMethod("Game", "OnInitOK");   //初始化完成
