@@ -58,7 +58,7 @@ namespace LuaFramework{
         {
             // Keeps this object across scene loads, so Update keeps ticking the plugin.
             DontDestroyOnLoad(this);
-            Update(); // sets up at once: UpdateMain uses the loader before the first frame
+            Update(); // sets up at once: UpdateMain's Start uses the loader before this Update first runs
         }
 
         private string IdToPath(int resID)

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's WWW (the engine is not rebuilt here): loads at once, from a plain path,
-// a file:// URL or a jar:file://<apk>!/<entry> URL read from the zip.
+// Stand-in for UnityEngine's WWW (the engine is not rebuilt here): loads at once the entry that a
+// jar:file://<apk>!/<entry> URL names, read from the zip (the only form the game reads through it).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -11,19 +11,12 @@ namespace UnityEngine
         public WWW(string url)
         {
             int bang = url.IndexOf("!/");
-            if (url.StartsWith("jar:file://") && bang > 0)
+            using (var zip = ZipFile.OpenRead(url.Substring(11, bang - 11)))
+            using (var entry = zip.GetEntry(url.Substring(bang + 2)).Open())
             {
-                using (var zip = ZipFile.OpenRead(url.Substring(11, bang - 11)))
-                using (var entry = zip.GetEntry(url.Substring(bang + 2)).Open())
-                {
-                    var memory = new MemoryStream();
-                    entry.CopyTo(memory);
-                    bytes = memory.ToArray();
-                }
-            }
-            else
-            {
-                bytes = File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+                var memory = new MemoryStream();
+                entry.CopyTo(memory);
+                bytes = memory.ToArray();
             }
         }
 

@@ -62,7 +62,8 @@ namespace com.ixrinia.plugin.res.debuger
 
         public void Draw()
         {
-            for (int column = 0, x = m_X; column < m_Titles.Count; x += m_Widths[column++])
+            int x = m_X;
+            for (int column = 0; column < m_Titles.Count; column++)
             {
                 GUI.Label(new Rect(x, m_Y, m_Widths[column], m_TitleHeight), m_Titles[column]);
                 for (int row = 0; row < m_Rows.Count; row++)
@@ -72,6 +73,7 @@ namespace com.ixrinia.plugin.res.debuger
                         m_Listener(row, column);
                     }
                 }
+                x += m_Widths[column];
             }
         }
     }
