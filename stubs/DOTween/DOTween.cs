@@ -14,7 +14,6 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        public object target;
         internal float duration, elapsed;
 
         // Moves the tween on by dt seconds; true once it has reached its end.
@@ -55,11 +54,8 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            t.target = target;
-            return t;
-        }
+        // Nothing reads a tween's target here (no kill by target), so it is not kept.
+        public static T SetTarget<T>(this T t, object target) where T : Tween { return t; }
     }
 }
 

@@ -80,9 +80,6 @@ function C.put(path, v)
   rawset(t, ks[#ks], v)
 end
 function C.addpath(p) package.path = p .. '/?.lua;' .. package.path end
-function C.dofile(name)
-  return dofile(package.searchpath((name:gsub('%.lua$', '')), package.path) or name)
-end
 return C";
 
         internal static readonly IntPtr Mark = (IntPtr)0x7e57;
@@ -163,18 +160,10 @@ return C";
 
         public void AddSearchPath(string path) { CallCore("addpath", path.Replace('\\', '/')); }
 
-        public object[] DoFile(string fileName) { return CallCore("dofile", fileName); }
-
         public object[] DoString(string chunk, string chunkName = "LuaState.cs")
         {
             if (L.LoadString(chunk, chunkName) != LuaStatus.OK) Fail(L, L.GetTop() - 1);
             return PCall(L, new object[0]);
-        }
-
-        public T DoString<T>(string chunk, string chunkName = "LuaState.cs")
-        {
-            object[] r = DoString(chunk, chunkName);
-            return r.Length > 0 ? (T)r[0] : default;
         }
 
         public void Require(string fileName) { CallCore("require", fileName); }
@@ -325,8 +314,6 @@ return C";
                 case float or double or decimal: l.PushNumber(Convert.ToDouble(o)); break;
                 case LuaBaseRef r: l.RawGetInteger(LuaRegistry.Index, r.reference); break;
                 case KeraLua.LuaFunction f: l.PushCFunction(f); break;
-                case UnityEngine.Vector2 v: ToLua.PushXyz(l, v.x, v.y, null); break;
-                case UnityEngine.Vector3 v: ToLua.PushXyz(l, v.x, v.y, v.z); break;
                 default: Push(l, o); break;
             }
         }

@@ -203,7 +203,7 @@ namespace LuaInterface
         }
 
         // Vectors reach Lua as plain {x, y[, z]} tables.
-        internal static void PushXyz(Lua l, float x, float y, float? z)
+        static void PushXyz(Lua l, float x, float y, float? z)
         {
             l.NewTable();
             l.PushNumber(x);

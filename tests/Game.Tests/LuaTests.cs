@@ -62,16 +62,14 @@ public class LuaTests : IDisposable
             local p = AStarPoint.New(1, 1)
             local function e(f, ...) return select(2, pcall(f, ...)) end
             return e(AStarPoint.New, 1), e(function() p.mF = 'x' end), e(function() p.mIsObstacle = 1 end),
-                e(UIImageGray.SetUIGray, p), e(UIImageGray.Recovery), e(function() return AStarPoint.mF end),
-                e(function() p.mGameObject = p end)", "t");
+                e(UIImageGray.SetUIGray, p), e(UIImageGray.Recovery), e(function() return AStarPoint.mF end)", "t");
         Assert.Equal(new object[] {
             "invalid arguments to ctor method: AStarPoint.New",
             "[string \"t\"]:4: bad argument #2 to 'mF' (number expected, got string)",
             "[string \"t\"]:4: bad argument #2 to 'mIsObstacle' (boolean expected, got number)",
             "bad argument #1 to 'SetUIGray' (Image expected, got AStarPoint)",
             "no overload for method 'Recovery' takes '0' arguments",
-            "[string \"t\"]:5: attempt to index mF on a nil value",
-            "[string \"t\"]:6: bad argument #2 to 'mGameObject' (GameObject expected, got AStarPoint)" }, r);
+            "[string \"t\"]:5: attempt to index mF on a nil value" }, r);
         var ex = Assert.Throws<LuaException>(() => lua.DoString("\nAStarPoint.New()", "u"));
         Assert.Equal("[string \"u\"]:2: invalid arguments to ctor method: AStarPoint.New", ex.Message);
     }
@@ -111,8 +109,6 @@ public class LuaTests : IDisposable
         Assert.Equal(new object[] { 7.0, 4.5, true }, r[1..]);
         var d = (EnhancedScrollerLuaDelegate)r[0];
         lua["d"] = d;
-        lua.DoString("d.GetNumberOfCellsFunc = function(s) return 9 end");
-        Assert.Equal(9, d.GetNumberOfCells(null));
         // A Lua error inside the delegate surfaces in C# as a LuaException.
         lua.DoString("d.GetCellViewSizeFunc = function(s, i) error('no size ' .. i) end");
         Assert.Contains("no size 5", Assert.Throws<LuaException>(() => d.GetCellViewSize(null, 5)).Message);

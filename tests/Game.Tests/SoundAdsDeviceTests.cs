@@ -102,7 +102,7 @@ public class SoundAdsDeviceTests : IDisposable
         Assert.Equal(0.0, Convert.ToDouble(lua["before"])); // queued until UpdateCheck
         Assert.Equal("1:r1 2:r1 3:r1 4:r1", lua["after"]);
         Assert.False((bool)lua["ready2"]);
-        Assert.Equal(4.0, Convert.ToDouble(lua.DoString<object>("return #got")));
+        Assert.Equal(4.0, Convert.ToDouble(lua.DoString("return #got")[0]));
     }
 
     [Fact]
