@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Animator (the engine is not rebuilt here; nothing is animated).
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
+    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullCompletely = 2 }
 
     public class Animator : Behaviour
     {

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { }
 
     public class Application
     {
@@ -38,7 +38,6 @@ namespace UnityEngine
 
     public class Time
     {
-        public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }

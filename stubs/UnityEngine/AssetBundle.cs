@@ -59,7 +59,7 @@ namespace UnityEngine
                     foreach (string component in halves[1].Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries))
                         t.gameObject.AddComponent(ComponentType(component));
             }
-            foreach (var t in root.GetComponentsInChildren<Transform>(true)) Engine.objects.Remove(t.gameObject);
+            foreach (var t in root.transform.GetComponentsInChildren<Transform>(true)) Engine.objects.Remove(t.gameObject);
             return root;
         }
 

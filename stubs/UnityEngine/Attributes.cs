@@ -18,7 +18,7 @@ namespace UnityEngine.iOS
     public enum DeviceGeneration { Unknown = 0 }
 
     [Flags]
-    public enum SystemGestureDeferMode { None = 0, TopEdge = 1, LeftEdge = 2, BottomEdge = 4, RightEdge = 8, All = 15 }
+    public enum SystemGestureDeferMode { }
 }
 
 namespace UnityEngine.SocialPlatforms

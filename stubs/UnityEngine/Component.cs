@@ -12,8 +12,6 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-        internal virtual void ResetState() { destroyed = false; }
-
         public T GetComponent<T>()
         {
             foreach (var c in m_GameObject.components)
@@ -46,36 +44,19 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (this is MonoBehaviour b && gameObject.activeInHierarchy)
-                {
-                    if (value) b.Enable(); else b.Disable();
-                }
-            }
-        }
-
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, onEnabled, started;
 
-        internal override void ResetState() { base.ResetState(); awoken = onEnabled = started = false; }
+        // A copy made by Instantiate starts over as a new behaviour.
+        internal void ResetState() { awoken = onEnabled = started = false; }
 
         internal void Enable()
         {
             if (!awoken) { awoken = true; Engine.Send(this, "Awake"); }
-            if (enabled && !onEnabled && !destroyed) { onEnabled = true; Engine.Send(this, "OnEnable"); }
+            if (!onEnabled && !destroyed) { onEnabled = true; Engine.Send(this, "OnEnable"); }
         }
 
         internal void Disable()

@@ -27,7 +27,6 @@ namespace UnityEngine
             if (wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (wait is AsyncOperation op) return op.isDone;
-            if (wait is Coroutine co) return co.done;
             return frame < Time.frameCount;
         }
 

@@ -33,7 +33,7 @@ namespace UnityEngine
         public static readonly List<Drawing> GuiRecords = new List<Drawing>();
         public static bool QuitRequested;
         public static NetworkReachability internetReachability { get; set; }
-        // Raised every frame after Update (tween and request stand-ins advance here); Reset keeps it.
+        // Raised every frame after Update (the tween stand-in advances here); Reset keeps it.
         public static event Action Ticked;
 
         static Engine() { Reset(); }
@@ -50,7 +50,7 @@ namespace UnityEngine
             GizmoRecords.Clear();
             GuiRecords.Clear();
             SceneManager.sceneLoadedHandlers = null;
-            Time.time = Time.deltaTime = 0;
+            Time.deltaTime = 0;
             Time.frameCount = 0;
             QuitRequested = false;
             SetScreen(1920, 1080);
@@ -97,7 +97,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = 0.02f;
-            Time.time += Time.deltaTime;
             var live = Behaviours(true);
             foreach (var b in live)
                 if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }

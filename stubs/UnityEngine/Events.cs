@@ -18,11 +18,5 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public abstract class UnityEvent<T0>
-    {
-        UnityAction<T0> calls;
-
-        public void AddListener(UnityAction<T0> call) { calls += call; }
-        public void Invoke(T0 arg0) { calls?.Invoke(arg0); }
-    }
+    public abstract class UnityEvent<T0> { }
 }

@@ -49,7 +49,7 @@ namespace UnityEngine
         {
             var list = new List<MonoBehaviour>();
             if (activeInHierarchy)
-                foreach (var c in GetComponentsInChildren<MonoBehaviour>(true))
+                foreach (var c in transform.GetComponentsInChildren<MonoBehaviour>(true))
                     if (c.gameObject.activeInHierarchy) list.Add(c);
             return list;
         }
@@ -85,13 +85,11 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return transform.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 
         public static GameObject Find(string name)
         {
             bool path = name.Contains("/");
-            string[] parts = name.TrimStart('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (var g in Engine.AllObjects())
             {
                 if (!g.activeInHierarchy) continue;
@@ -99,8 +97,7 @@ namespace UnityEngine
                 Transform t = g.transform;
                 int i = parts.Length - 1;
                 while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
-                // A leading '/' asks for the first name to be a root.
-                if (i < 0 && (t == null || !name.StartsWith("/"))) return g;
+                if (i < 0) return g;
             }
             return null;
         }
@@ -121,7 +118,7 @@ namespace UnityEngine
             foreach (var c in components)
             {
                 var cc = (Component)c.ShallowCopy();
-                cc.ResetState();
+                (cc as MonoBehaviour)?.ResetState();
                 copy.Attach(cc);
                 map[c] = cc;
             }

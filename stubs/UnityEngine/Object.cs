@@ -30,11 +30,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is Component c) return (T)(Object)Clone(c.gameObject).GetComponents<Component>()[c.gameObject.components.IndexOf(c)];
-            if (original is GameObject g) return (T)(Object)Clone(g);
-            var copy = (T)original.MemberwiseClone();
-            copy.m_Name = original.name + "(Clone)";
-            return copy;
+            if (original is Component c) return (T)(Object)Clone(c.gameObject).components[c.gameObject.components.IndexOf(c)];
+            return (T)(Object)Clone((GameObject)(Object)original);
         }
 
         static GameObject Clone(GameObject g)
@@ -87,7 +84,6 @@ namespace UnityEngine
             foreach (var g in Engine.AllObjects())
             {
                 if (!g.activeInHierarchy) continue;
-                if (g is T t) return t;
                 foreach (var c in g.components)
                     if (c is T tc) return tc;
             }

@@ -5,8 +5,8 @@ namespace UnityEngine
     {
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public float x { get; set; }
-        public float y { get; set; }
+        public float x { get; }
+        public float y { get; }
         public float width { get; set; }
         public float height { get; set; }
     }

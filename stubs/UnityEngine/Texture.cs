@@ -12,7 +12,7 @@ namespace UnityEngine
     public enum RenderTextureReadWrite { Default = 0, Linear = 1 }
 
     [Flags]
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum DepthTextureMode { Depth = 1, DepthNormals = 2 }
 
     public class Texture : Object
     {

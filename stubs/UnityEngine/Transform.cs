@@ -62,12 +62,7 @@ namespace UnityEngine
             if (parent != null && parent.gameObject.activeInHierarchy) gameObject.StartUp();
         }
 
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-        }
+        public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position, Vector3.up); }
 
         // Direct child by name, or a '/' path of names; inactive children included.
         public Transform Find(string n)

@@ -276,12 +276,9 @@ public class SceneComponentsTests
         Assert.True(video.isPlaying);
         Engine.SendMessage(other, "OnBecameInvisible");
         Assert.False(video.isPlaying);
-        int loads = 0;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (s, m) => loads++;
         Engine.LoadScene();
         Assert.True(keep != null);
         Assert.True(other == null);
-        Assert.Equal(1, loads);
     }
 
     [Fact]

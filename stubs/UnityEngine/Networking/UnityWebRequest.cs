@@ -57,7 +57,7 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; }
-        public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
+        public string text { get { return Encoding.UTF8.GetString(data); } }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

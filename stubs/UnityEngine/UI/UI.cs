@@ -22,9 +22,8 @@ namespace UnityEngine.UI
     {
         float v;
 
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
-        public float value { get { return v; } set { v = Mathf.Clamp(value, minValue, maxValue); } }
+        // Clamped to the default range 0..1.
+        public float value { get { return v; } set { v = Mathf.Clamp(value, 0, 1); } }
     }
 
     public class Button : MonoBehaviour
