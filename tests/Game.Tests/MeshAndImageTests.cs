@@ -80,7 +80,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void SkinnedMeshCombine_BakesChosenShapeUsesBodyBindPosesAndClears()
+    public void SkinnedMeshCombineBakesChosenShapeUsesBodyBindPosesAndClears()
     {
         var role = Go("Role", null, typeof(SkinnedMeshCombine));
         var smc = role.GetComponent<SkinnedMeshCombine>();
@@ -130,7 +130,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void RoleSkinnedMeshCombine_AttachesHeadAndHairBakesWeightedShapesAndClears()
+    public void RoleSkinnedMeshCombineAttachesHeadAndHairBakesWeightedShapesAndClears()
     {
         var role = Go("Role");
         Transform root = Go("Root", role), head = Go("Bip001 Head", root), b0 = Go("B0", root);
@@ -175,7 +175,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void SkinVert_CopiesMeshFilterVerticesIntoUv2AndUv3()
+    public void SkinVertCopiesMeshFilterVerticesIntoUv2AndUv3()
     {
         Mesh mesh = Tri(3);
         var go = new GameObject("M", typeof(MeshFilter));
@@ -187,7 +187,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void CaptureScreenshotAndCaptureCamera_ReadWhatTheCameraRendered()
+    public void CaptureScreenshotAndCaptureCameraReadWhatTheCameraRendered()
     {
         Engine.SetScreen(4, 2);
         Camera cam = MainCam(Bg);
@@ -208,7 +208,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void LogoAndQRCode_AreBlendedIntoTheCornersOf1920x1080AndSaved()
+    public void LogoAndQRCodeAreBlendedIntoTheCornersOf1920x1080AndSaved()
     {
         Engine.SetScreen(4, 2);
         MainCam(Bg);
@@ -230,7 +230,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void ScaleTexture_SamplesTexelCentresBilinearlyWithRepeatWrap()
+    public void ScaleTextureSamplesTexelCentresBilinearlyWithRepeatWrap()
     {
         var src = new Texture2D(2, 1, TextureFormat.RGB24, false);
         src.SetPixel(1, 0, new Color32(200, 100, 40, 255));
@@ -242,7 +242,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void SaveTexture_WritesThePngAndCallsLuaWithItsPath()
+    public void SaveTextureWritesThePngAndCallsLuaWithItsPath()
     {
         LuaState lua = new GameObject("Lua").AddComponent<LuaManager>().lua;
         lua.DoString("function saved(p) savedPath = p end");
@@ -253,7 +253,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void UICapture_ReadsTheRangeAtCanvasScaleIntoTheRawImage()
+    public void UICaptureReadsTheRangeAtCanvasScaleIntoTheRawImage()
     {
         Engine.SetScreen(4, 4);
         Color32 p = new Color32(10, 20, 30, 255), q = new Color32(40, 50, 60, 255);
@@ -281,7 +281,7 @@ public class MeshAndImageTests
     }
 
     [Fact]
-    public void UIImageGray_GreysAndRecoversItsOwnColour()
+    public void UIImageGrayGreysAndRecoversItsOwnColour()
     {
         var img = new GameObject("I").AddComponent<Image>();
         var own = new Color(1, 0.5f, 0, 0.8f);

@@ -33,7 +33,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void Launch_unpacks_the_scripts_when_resVer_is_new_and_calls_Game_OnInitOK()
+    public void LaunchUnpacksTheScriptsWhenResVerIsNewAndCallsGameOnInitOK()
     {
         Launch();
         Engine.RunFrames(2); // the bar stays at 70% after the hand-over
@@ -58,7 +58,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void Offline_net_error_confirm_retries_on_its_quit_answer_and_quits_on_ok()
+    public void OfflineNetErrorConfirmRetriesOnItsQuitAnswerAndQuitsOnOk()
     {
         Launcher.Launch(root);
         Engine.RunFrame(); // UpdateMain adds the helper; the helper starts next frame
@@ -81,7 +81,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void RepariClient_removes_the_unpacked_scripts_and_restarts_the_device()
+    public void RepariClientRemovesTheUnpackedScriptsAndRestartsTheDevice()
     {
         GameObject game = Launch();
         Assert.True(Directory.Exists(Lua));
@@ -91,7 +91,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void LoadingUIManager_shows_texts_moves_and_hides_the_scenes_loading_panel()
+    public void LoadingUIManagerShowsTextsMovesAndHidesTheScenesLoadingPanel()
     {
         LoadingUIManager loading = Launcher.LayOutScene().GetComponent<LoadingUIManager>();
         Text text = Panel.Find("_LoadingText").GetComponent<Text>();
