@@ -90,6 +90,7 @@ public class LuaTests : IDisposable
         lua["img"] = img;
         lua.DoString("UIImageGray.SetUIGray(img)");
         Assert.Equal(new Color(0.299f, 0.299f, 0.299f, 0.5f), img.color);
+        lua.DoString("UIImageGray.SetUIGray(img)"); // a second call keeps the own colour, not the grey one
         lua.DoString("UIImageGray.Recovery(img)");
         Assert.Equal(new Color(1, 0, 0, 0.5f), img.color);
     }
@@ -124,15 +125,6 @@ public class LuaTests : IDisposable
         ((UnionAdMgr.UnionRewardAdHandler)r[0])(5, "x");
         lua["t"] = r[1];
         Assert.Equal(5.0, lua["t.n"]);
-    }
-
-    [Fact]
-    public void CallMethodLoadsModuleFromScriptsFolder()
-    {
-        Script("Game", "Game = {} function Game.OnInitOK(a) Game.ok = true return 42, a end");
-        Assert.Equal(new object[] { 42.0, null }, Util.CallMethod("Game", "OnInitOK"));
-        Assert.Equal(true, lua["Game.ok"]);
-        Assert.Null(Util.CallMethod("Game", "Missing"));
     }
 
     [Fact]

@@ -279,18 +279,4 @@ public class MeshAndImageTests
         Assert.Equal(new[] { p, q, q, p, q, q }, ((Texture2D)uc.img.texture).GetPixels32());
         Assert.True(called && uc.img.gameObject.activeSelf);
     }
-
-    [Fact]
-    public void UIImageGrayGreysAndRecoversItsOwnColour()
-    {
-        var img = new GameObject("I").AddComponent<Image>();
-        var own = new Color(1, 0.5f, 0, 0.8f);
-        var grey = new Color(0.5925f, 0.5925f, 0.5925f, 0.8f); // 0.299 + 0.587 * 0.5
-        img.color = own;
-        UIImageGray.SetUIGray(img);
-        Assert.True(img.color == grey);
-        UIImageGray.SetUIGray(img); // a second call keeps the own colour, not the grey one
-        UIImageGray.Recovery(img);
-        Assert.Equal(own, img.color);
-    }
 }

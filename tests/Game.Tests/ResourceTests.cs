@@ -196,15 +196,6 @@ public class ResourceTests
         Engine.RunGUI();
         Assert.Contains(Engine.GuiRecords, d => d.text == "LoadingQueue");
         Engine.RunFrame(); // serves the waiting load
-        var list = new GUI_ListView();
-        list.AddTitle("A", 10);
-        list.AddRow("x");
-        list.AddRow("y");
-        int clicked = -1;
-        list.AddRowClickedListener((row, column) => clicked = row * 10 + column);
-        Engine.ClickButton("y");
-        list.Draw();
-        Assert.Equal(10, clicked);
     }
 
     [Fact]

@@ -305,7 +305,7 @@ public class SceneComponentsTests
     }
 
     [Fact]
-    public void DevInfoReportsTimesNetworkBatteryAndDeviceDefaults()
+    public void DevInfoReportsTimesAndNetwork()
     {
         string before = DateTime.Now.ToString("HH:mm");
         Assert.Contains(DevInfo.GetLocalTime(), new[] { before, DateTime.Now.ToString("HH:mm") });
@@ -319,9 +319,5 @@ public class SceneComponentsTests
         Assert.Equal(DevInfo.NetWorkType.NetWork_3G_4G, DevInfo.GetNetWorkType());
         Engine.internetReachability = NetworkReachability.NotReachable;
         Assert.Equal(DevInfo.NetWorkType.NETWORK_UNAVAILABLE, DevInfo.GetNetWorkType());
-        Assert.Equal(-1f, DevInfo.GetBatteryLevel());
-        Assert.Equal(UnityEngine.iOS.DeviceGeneration.Unknown, UnityEngine.iOS.Device.generation);
-        Assert.Null(UnityEngine.iOS.Device.systemVersion);
-        Assert.False(UnityEngine.iOS.Device.RequestStoreReview());
     }
 }

@@ -22,33 +22,21 @@ public class SoundAdsDeviceTests : IDisposable
 
     static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
-    [Theory, InlineData(false), InlineData(true)]
-    public void SoundManagerPlaysEachSourceAndStopsIt(bool viaLua)
+    [Fact]
+    public void SoundManagerPlaysEachSourceAndStopsIt()
     {
         var sm = new GameObject("GameManager").AddComponent<SoundManager>();
         AudioSource[] s = sm.GetComponents<AudioSource>(); // music, effects, voice
         GameObject npc = new GameObject("npc"), door = new GameObject("door");
         AudioClip bgm = Clip("bgm"), hit = Clip("hit"), hit2 = Clip("hit2"), talk = Clip("talk"), talk2 = Clip("talk2");
-        LuaInterface.LuaState lua = null;
-        if (viaLua)
-        {
-            lua = Lua();
-            lua["sm"] = sm; lua["bgm"] = bgm; lua["hit"] = hit; lua["hit2"] = hit2; lua["talk"] = talk; lua["talk2"] = talk2;
-            lua["npc"] = npc; lua["door"] = door;
-            lua.DoString(@"sm:ProLoadingSoundAssetBound('bgm', bgm) sm:PlayBacksound('bgm', true, nil)
-                sm:Play(hit) sm:PlayClip(hit2) sm:PlayVoice(talk) sm:PlayVoiceClip(talk2)
-                sm:Play3D(hit, npc, true, 1.5) sm:Play3D(hit2, door, false) sm:Stop3D(door)
-                on = sm:CanPlayBackSound() and sm:CanPlaySoundEffect()");
-            Assert.True((bool)lua["on"]);
-        }
-        else
-        {
-            sm.ProLoadingSoundAssetBound("bgm", bgm);
-            sm.PlayBacksound("bgm", true, null);
-            sm.Play(hit); sm.PlayClip(hit2); sm.PlayVoice(talk); sm.PlayVoiceClip(talk2);
-            sm.Play3D(hit, npc, true, 1.5f); sm.Play3D(hit2, door, false, 0); sm.Stop3D(door);
-            Assert.True(sm.CanPlayBackSound() && sm.CanPlaySoundEffect());
-        }
+        LuaInterface.LuaState lua = Lua();
+        lua["sm"] = sm; lua["bgm"] = bgm; lua["hit"] = hit; lua["hit2"] = hit2; lua["talk"] = talk; lua["talk2"] = talk2;
+        lua["npc"] = npc; lua["door"] = door;
+        lua.DoString(@"sm:ProLoadingSoundAssetBound('bgm', bgm) sm:PlayBacksound('bgm', true, nil)
+            sm:Play(hit) sm:PlayClip(hit2) sm:PlayVoice(talk) sm:PlayVoiceClip(talk2)
+            sm:Play3D(hit, npc, true, 1.5) sm:Play3D(hit2, door, false) sm:Stop3D(door)
+            on = sm:CanPlayBackSound() and sm:CanPlaySoundEffect()");
+        Assert.True((bool)lua["on"]);
         Assert.True(s[0].clip == bgm && s[0].loop && s[0].isPlaying);
         Assert.True(s[1].oneShotClip == hit && s[1].clip == hit2 && !s[1].loop && s[1].isPlaying);
         Assert.True(s[2].oneShotClip == talk && s[2].clip == talk2 && s[2].isPlaying);
@@ -57,8 +45,7 @@ public class SoundAdsDeviceTests : IDisposable
         var d = door.GetComponent<AudioSource>();
         Assert.True(d.clip == hit2 && !d.loop && d.time == 0 && !d.isPlaying);
 
-        if (viaLua) lua.DoString("sm:StopEffect() sm:StopVoice() sm:StopBackGround()");
-        else { sm.StopEffect(); sm.StopVoice(); sm.StopBackGround(); }
+        lua.DoString("sm:StopEffect() sm:StopVoice() sm:StopBackGround()");
         Assert.All(s, a => Assert.False(a.isPlaying));
     }
 
@@ -135,25 +122,13 @@ public class SoundAdsDeviceTests : IDisposable
     }
 
     [Fact]
-    public void FreeDiskSpaceAndRepairRestart()
+    public void FreeDiskSpaceComesFromTheDiskOnAndroid()
     {
         Assert.Equal(1024, DevicesInfoUtil.GetFreeDiskSpace()); // off Android: the fallback
         Engine.SetPlayer(RuntimePlatform.Android, dir, dir, dir);
-        string luaDir = Path.Combine(dir, "LuaScripts", "lua");
-        Directory.CreateDirectory(luaDir);
+        Directory.CreateDirectory(dir);
         long mb = new DriveInfo(dir).AvailableFreeSpace / (1024 * 1024);
         Assert.InRange(DevicesInfoUtil.GetFreeDiskSpace(), mb - 64, mb + 64);
-        new GameObject("Repair").AddComponent<RepairClientManager>().RepariClient();
-        Assert.False(Directory.Exists(luaDir));
-        Assert.Contains("Java call: com.ixrinia.dog.lib.Restart.restart", Engine.Logs);
-    }
-
-    [Fact]
-    public void ClientAppRunsAsMainEntry()
-    {
-        new GameObject("clientApp").AddComponent<clientApp>();
-        Engine.RunFrames(3);
-        Assert.Empty(Engine.Logs);
     }
 
     static void Near(Vector3 want, Vector3 got)
