@@ -340,71 +340,68 @@ public class UpdateManagrHelper : MonoBehaviour
         {
             unCompress = true;
         }
-        else
-        {
-            // needUpdates is true on first install or when the stored version differs from resVer.
-            GetAppVersion((parentVersion, currentVersion, needUpdates) => {
-                mRuningUpdates = needUpdates;
-                // Stores resVer so the next launch compares against it.
-                SetPreAppVersion(currentVersion);
-                //如果版本升级差异大，则不进行热更新，需要做覆盖安装 或者 热更新文件不存在 或者 解压后的文件不存在,或者不是最新的zip文件
-                if (mRuningUpdates || !Directory.Exists(unDir) || InvalidFiles(unDir, defaultZip))
+        // needUpdates is true on first install or when the stored version differs from resVer.
+        GetAppVersion((parentVersion, currentVersion, needUpdates) => {
+            mRuningUpdates = needUpdates;
+            // Stores resVer so the next launch compares against it.
+            SetPreAppVersion(currentVersion);
+            //如果版本升级差异大，则不进行热更新，需要做覆盖安装 或者 热更新文件不存在 或者 解压后的文件不存在,或者不是最新的zip文件
+            if (!unCompress && (mRuningUpdates || !Directory.Exists(unDir) || InvalidFiles(unDir, defaultZip)))
+            {
+                srcZip = defaultZip;
+                unCompress = true;
+                // On Android the streaming assets are inside the APK and cannot be opened with
+                // File APIs, so the archive is read through WWW and copied out.
+                if (UnityEngine.Application.platform == RuntimePlatform.Android)
                 {
-                    srcZip = defaultZip;
-                    unCompress = true;
-                    // On Android the streaming assets are inside the APK and cannot be opened with
-                    // File APIs, so the archive is read through WWW and copied out.
-                    if (UnityEngine.Application.platform == RuntimePlatform.Android)
-                    {
-                        needMoveZip = true;
-                    }
+                    needMoveZip = true;
                 }
-                if (unCompress)
+            }
+            if (unCompress)
+            {
+                if (needMoveZip)
                 {
-                    if (needMoveZip)
+                    //读zip
+                    WWW www = new WWW(srcZip);
+                    while (!www.isDone)
                     {
-                        //读zip
-                        WWW www = new WWW(srcZip);
-                        while (!www.isDone)
-                        {
 
-                        }
-                        string path = Application.persistentDataPath + "/Zip/";
-                        if (Directory.Exists(path))
-                        {
-                            // The Zip folder is recreated so it holds only the current archive.
-                            Directory.Delete(path, true);
-                        }
-                        Directory.CreateDirectory(path);
-                        //写到可读写目录
-                        File.WriteAllBytes(path + "gsx.zip", www.bytes);
-                        www.Dispose();
-                        srcZip = path + "gsx.zip";
                     }
-                    //解压scrZip到unDir目录
-                    if (Directory.Exists(unDir))
+                    string path = Application.persistentDataPath + "/Zip/";
+                    if (Directory.Exists(path))
                     {
-                        // The target folder is wiped first so files dropped from the archive do
-                        // not linger.
-                        Directory.Delete(unDir, true);
+                        // The Zip folder is recreated so it holds only the current archive.
+                        Directory.Delete(path, true);
                     }
-                    Directory.CreateDirectory(unDir);
-
-                    //开始解压文件
-                    UnZipDirectory(srcZip, unDir, "ZIP_PASSWORD");
-                    // Hands off to Update(), which deletes the downloaded archive and calls
-                    // OnUpdateExitting.
-                    _managerFlag = UpdateManagrHelper.UpdateManagerFlag.UnCompressExit;
-                    progressMsg_ = Settings.unCompress;
-                    showProgress_ = true;
+                    Directory.CreateDirectory(path);
+                    //写到可读写目录
+                    File.WriteAllBytes(path + "gsx.zip", www.bytes);
+                    www.Dispose();
+                    srcZip = path + "gsx.zip";
                 }
-                else
+                //解压scrZip到unDir目录
+                if (Directory.Exists(unDir))
                 {
-                    OnUpdateExitting();
+                    // The target folder is wiped first so files dropped from the archive do
+                    // not linger.
+                    Directory.Delete(unDir, true);
                 }
-                return;
-            });
-        }
+                Directory.CreateDirectory(unDir);
+
+                //开始解压文件
+                UnZipDirectory(srcZip, unDir, "ZIP_PASSWORD");
+                // Hands off to Update(), which deletes the downloaded archive and calls
+                // OnUpdateExitting.
+                _managerFlag = UpdateManagrHelper.UpdateManagerFlag.UnCompressExit;
+                progressMsg_ = Settings.unCompress;
+                showProgress_ = true;
+            }
+            else
+            {
+                OnUpdateExitting();
+            }
+            return;
+        });
     }
 
     /**
@@ -447,7 +444,7 @@ public class UpdateManagrHelper : MonoBehaviour
                 {
                     if (entry.CompressedSize == 0L)
                     {
-                        break;
+                        continue;
                     }
 
                     if (entry.IsDirectory)

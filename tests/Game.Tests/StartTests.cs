@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using BundleSolution;
 using LuaFramework;
@@ -55,6 +56,22 @@ public class StartTests : IDisposable
         Assert.True(File.Exists(Lua + "/Game.lua"));
         Assert.Equal("UpdateNow", Util.appVersionState);
         Assert.Equal("1.0.0", PlayerPrefs.GetString(UpdateManagrHelper.APP_VERSION_KEY, ""));
+    }
+
+    [Fact]
+    public void ADownloadedArchiveIsUnpackedPastAnEmptyFileAndThenRemoved()
+    {
+        string download = root + "/persistent/download/gsx.zip";
+        Directory.CreateDirectory(Path.GetDirectoryName(download));
+        using (ZipArchive zip = ZipFile.Open(download, ZipArchiveMode.Create))
+        {
+            zip.CreateEntry("empty.lua");
+            zip.CreateEntryFromFile(Path.Combine(AppContext.BaseDirectory, "apk/assets/bundles/gsx.zip/Game.lua"), "Game.lua");
+        }
+        Launch();
+        Assert.Contains(LuaLine, Engine.Logs);
+        Assert.True(File.Exists(Lua + "/Game.lua"));
+        Assert.False(File.Exists(download));
     }
 
     [Fact]
