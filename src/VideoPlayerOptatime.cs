@@ -7,11 +7,11 @@ public class VideoPlayerOptatime : MonoBehaviour
     // Use this for initializetion
     public void Start()
     {
-        // Expects a VideoPlayer on this object; Play and Pause below use this field.
+        // Uses the VideoPlayer on this object, adding one if it has none; Play and Pause below use this field.
         videoPlayer = GetComponent<VideoPlayer>();
         if(videoPlayer == null)
         {
-            FindObjectOfType<VideoPlayer>().gameObject.AddComponent<VideoPlayer>();
+            videoPlayer = gameObject.AddComponent<VideoPlayer>();
         }
     }
     /// <summary>

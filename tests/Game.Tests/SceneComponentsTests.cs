@@ -271,9 +271,13 @@ public class SceneComponentsTests
         var other = new GameObject("other");
         var video = other.AddComponent<VideoPlayer>();
         other.AddComponent<VideoPlayerOptatime>();
+        var bare = new GameObject("bare");
+        bare.AddComponent<VideoPlayerOptatime>(); // no player of its own: it gets one
         Engine.RunFrame();
         Engine.SendMessage(other, "OnBecameVisible");
         Assert.True(video.isPlaying);
+        Engine.SendMessage(bare, "OnBecameVisible");
+        Assert.True(bare.GetComponent<VideoPlayer>().isPlaying);
         Engine.SendMessage(other, "OnBecameInvisible");
         Assert.False(video.isPlaying);
         Engine.LoadScene();
