@@ -65,7 +65,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                 {
                     avatarRenderer.bones = null;
                 }
-                if (avatarRenderer.materials != null)
+                if (avatarRenderer.sharedMaterials != null)
                 {
                     avatarRenderer.materials = new Material[0];
                 }
@@ -170,6 +170,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
 
             List<Transform> combineBones = new List<Transform>(128);
             List<CombineInstance> combineInstance = new List<CombineInstance>(16);
+            List<Mesh> bakedMeshes = new List<Mesh>();
             for (int i = 0; i < parts.Length; ++i)
             {
                 Transform part = parts[i];
@@ -184,6 +185,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                     if (srcSmr.sharedMesh.blendShapeCount > 0)
                     {
                         srcMesh = new Mesh();
+                        bakedMeshes.Add(srcMesh);
                         var orignMesh = srcSmr.sharedMesh;
 
                         var tempToVector4 = new Vector4();
@@ -213,20 +215,21 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                                 }
                             }
                         }
+                        // Normals, tangents and UVs are copied only when the part's mesh has them.
                         for (int v = 0; v < originVertLen; ++v)
                         {
                             fixVertices[v] += originVertices[v];
-                            fixNormals[v] += originNormals[v];
+                            if (originNormals.Length > 0) fixNormals[v] += originNormals[v];
                             // The Vector3 tangent delta is widened to Vector4 with w = 0. Adding
                             // it keeps the original tangent's handedness in w.
                             tempToVector4 = fixTangents[v];
-                            fixTangents4[v] = originTangents[v] + tempToVector4;
-                            fixUVs[v] = originUVs[v];
+                            if (originTangents.Length > 0) fixTangents4[v] = originTangents[v] + tempToVector4;
+                            if (originUVs.Length > 0) fixUVs[v] = originUVs[v];
                         }
                         srcMesh.vertices = fixVertices;
-                        srcMesh.normals = fixNormals;
-                        srcMesh.tangents = fixTangents4;
-                        srcMesh.uv = fixUVs;
+                        if (originNormals.Length > 0) srcMesh.normals = fixNormals;
+                        if (originTangents.Length > 0) srcMesh.tangents = fixTangents4;
+                        if (originUVs.Length > 0) srcMesh.uv = fixUVs;
 
                         srcMesh.indexFormat = orignMesh.indexFormat;
                         // Skinning data is copied unchanged, so bone indices still refer to this
@@ -263,9 +266,10 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                             }
                             else
                             {
-                                // A missing bone is only logged and skipped. This shortens the
-                                // bone list and shifts the index of every later bone.
+                                // A missing bone is logged and the part's own bone keeps its place,
+                                // so the index of every later bone stays aligned.
                                 Debug.LogError("Part Mesh Error, trans:" + part.name + ", Bone Not Found:" + boneName);
+                                combineBones.Add(srcBones[k]);
                             }
                         }
                     }
@@ -284,6 +288,11 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
             // mergeSubMeshes is false, so each part submesh stays a separate submesh with its own
             // material. useMatrices is false, so vertices are not transformed.
             dstSmr.sharedMesh.CombineMeshes(combineInstance.ToArray(), false, false);
+            // The baked meshes are copied into the combined mesh and no longer needed.
+            foreach (var baked in bakedMeshes)
+            {
+                Object.Destroy(baked);
+            }
         }
         avatarRenderer.materials = combineMats.ToArray();
     }

@@ -80,7 +80,7 @@ public class SkinnedMeshCombine : MonoBehaviour
                 {
                     avatarRenderer.bones = null;
                 }
-                if (avatarRenderer.materials != null)
+                if (avatarRenderer.sharedMaterials != null)
                 {
                     avatarRenderer.materials = new Material[0];
                 }
@@ -159,18 +159,19 @@ public class SkinnedMeshCombine : MonoBehaviour
                 var originNormals = orignMesh.normals;
                 var originTangents = orignMesh.tangents;
                 var originUVs = orignMesh.uv;
+                // Normals, tangents and UVs are copied only when the part's mesh has them.
                 for (int v = 0; v < vertexCount; ++v)
                 {
                     verticesOffset[v] += originVertices[v];
-                    normalsOffset[v] += originNormals[v];
+                    if (originNormals.Length > 0) normalsOffset[v] += originNormals[v];
                     tempToVector4 = tangentsOffset[v];
-                    fixTangents[v] = originTangents[v] + tempToVector4;
-                    fixUVs[v] = originUVs[v];
+                    if (originTangents.Length > 0) fixTangents[v] = originTangents[v] + tempToVector4;
+                    if (originUVs.Length > 0) fixUVs[v] = originUVs[v];
                 }
                 srcMesh.vertices = verticesOffset;
-                srcMesh.normals = normalsOffset;
-                srcMesh.tangents = fixTangents;
-                srcMesh.uv = fixUVs;
+                if (originNormals.Length > 0) srcMesh.normals = normalsOffset;
+                if (originTangents.Length > 0) srcMesh.tangents = fixTangents;
+                if (originUVs.Length > 0) srcMesh.uv = fixUVs;
                 #endregion
 
                 srcMesh.indexFormat = orignMesh.indexFormat;
@@ -221,6 +222,8 @@ public class SkinnedMeshCombine : MonoBehaviour
                         else
                         {
                             Debug.LogError("Part Mesh Error, Bone Not Found:" + boneName);
+                            // The part's own bone keeps the place, so later bone indices stay aligned.
+                            combineBones.Add(srcBones[k]);
                         }
                     }
 
@@ -241,6 +244,11 @@ public class SkinnedMeshCombine : MonoBehaviour
         // Submeshes are kept separate and vertices are left untransformed, as with the role
         // combiner.
         avatarRenderer.sharedMesh.CombineMeshes(combineInstance.ToArray(), false, false);
+        // The per-part meshes built above are copied into the combined mesh and no longer needed.
+        foreach (var ci in combineInstance)
+        {
+            Object.Destroy(ci.mesh);
+        }
         avatarRenderer.materials = combineMats.ToArray();
     }
 }

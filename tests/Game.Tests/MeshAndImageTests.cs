@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using LuaFramework;
 using LuaInterface;
 using UnityEngine;
@@ -38,6 +40,12 @@ public class MeshAndImageTests
         m.SetTriangles(new[] { 0, 1, 2 }, 0);
         foreach (var s in shapes) m.AddBlendShapeFrame("s" + m.blendShapeCount, 100, s, null, null);
         return m;
+    }
+
+    // What Destroy has queued for the end of this frame (the engine stand-in's queue).
+    static UnityEngine.Object[] Queued()
+    {
+        return ((List<UnityEngine.Object>)typeof(Engine).GetField("pendingDestroy", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ToArray();
     }
 
     static Camera MainCam(Color32 bg)
@@ -99,6 +107,8 @@ public class MeshAndImageTests
         smr.sharedMaterials = new[] { ma, mb };
 
         smc.CombineParts(root, body.transform, new[] { part }, new[] { 0 });
+        Mesh built = Assert.Single(Queued().OfType<Mesh>()); // the part's copy, once combined
+        Assert.True(built != mesh && built != smc.SkinnedAvatarRenderer.sharedMesh);
         Engine.RunFrame(); // VertToUV.Start: x,y into uv2, z into uv3
 
         var avatar = smc.SkinnedAvatarRenderer;
@@ -124,7 +134,9 @@ public class MeshAndImageTests
         Assert.Null(avatar.GetComponent<VertToUV>());
 
         smr.bones = new[] { Go("Z", part), b0 };
+        mesh.normals = null; mesh.tangents = null; mesh.uv = null; // a part mesh without these channels
         smc.CombineParts(root, body.transform, new[] { part }, new int[0]);
+        Assert.Equal(6, avatar.sharedMesh.vertexCount);
         Assert.Contains(Engine.Logs, l => l.Contains("Part bone not found， Z, body = Root"));
         Assert.NotNull(avatar.GetComponent<SkinVert>());
     }
@@ -140,6 +152,7 @@ public class MeshAndImageTests
         var face = Go("Face", headPart, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
         face.bones = new[] { b0 };
         face.sharedMesh = Tri(0, D(1, 0, 0), D(0, 0, 5));
+        face.sharedMesh.normals = null; face.sharedMesh.tangents = null; face.sharedMesh.uv = null; // baked without them
         face.SetBlendShapeWeight(0, 30); // shape 0 is baked at full strength, shape 1 (weight 0) not at all
         var hair = Go("Hair", null, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
         hair.bones = new[] { head };
