@@ -67,10 +67,19 @@ namespace LuaFramework
             RenderTexture.active = null;
             Destroy(_renderTexture);
             // Always 1920x1080 whatever the screen size. Logo goes upper left, QR code lower
-            // right, each with a (10, 10) offset.
+            // right, each with a (10, 10) offset. The capture, the scaled copy, the overlay between
+            // and the previous composed image are destroyed once the new one is made.
+            Texture2D capture = tex;
             tex = ScaleTexture(tex, 1920, 1080);
+            Destroy(capture);
             Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkConrner.uperLeft, new Vector2(10, 10));
+            if (textureWithLogoAndQRCode != null)
+            {
+                Destroy(textureWithLogoAndQRCode);
+            }
             textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkConrner.lowerRight, new Vector2(10, 10));
+            Destroy(tex);
+            Destroy(tempTexture);
             textureWithLogoAndQRCodeName = string.Format("ScreenshotImage_{0}.png", GetCurTime());
             if (preview)
             {
@@ -117,7 +126,14 @@ namespace LuaFramework
             tex = ScaleTexture(tex, 1920, 1080);
 
             Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkConrner.uperLeft, new Vector2(10, 10));
+            if (textureWithLogoAndQRCode != null)
+            {
+                Destroy(textureWithLogoAndQRCode);
+            }
             textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkConrner.lowerRight, new Vector2(10, 10));
+            // The supplied texture stays; the scaled copy and the overlay between are destroyed.
+            Destroy(tex);
+            Destroy(tempTexture);
             textureWithLogoAndQRCodeName = string.Format("ScreenshotImage_{0}.png", GetCurTime());
             if (preview)
             {
@@ -165,6 +181,11 @@ namespace LuaFramework
             RenderTexture.active = null;
             Destroy(_renderTexture);
             var path = SavePhoto(tex.EncodeToPNG(), name);
+            if (!preview)
+            {
+                // Saved and shown nowhere, so the capture is not kept.
+                Destroy(tex);
+            }
             return path;
         }
 

@@ -214,6 +214,8 @@ public class MeshAndImageTests
         Assert.Equal((4, 2), (w, h));
         Assert.Equal(new[] { Black, Black, Black, Black, Bg, Bg, Black, Black }, px); // top row first
         Assert.Equal(4, preview.texture.width);
+        shots.CaptureScreenshot("b.png"); // no preview: the capture is not kept
+        Assert.Single(Queued().OfType<Texture2D>());
 
         cam.rect = new Rect(0, 0, 0.5f, 1);
         Texture2D t = shots.CaptureCamera(cam, new Rect(1, 0, 2, 2));
@@ -230,6 +232,7 @@ public class MeshAndImageTests
         Texture2D logo = Tex(Red), qr = Tex(new Color32(0, 0, 255, 128));
 
         shots.CaptureScreenshotWithLogoAndQRCode(logo, qr, preview);
+        Assert.Equal(3, Queued().OfType<Texture2D>().Count()); // the capture, its scaled copy and the overlay between
         Color32[] px = Png(shots.SaveTextureWithLogoAndQRCode(), out int w, out int h);
         Assert.Equal((1920, 1080), (w, h));
         Assert.Equal(Red, px[10 * 1920 + 10]); // 10 px in from the left and the top
@@ -238,8 +241,14 @@ public class MeshAndImageTests
         // 10 px in from the right and the bottom, a = 128/255 over (200,100,50): 200*127/255 = 99.6, 49.8, 128 + 24.9
         Assert.Equal(new Color32(100, 50, 153, 255), px[1069 * 1920 + 1909]);
 
-        shots.CaptureTextureWithLogoAndQRCode(logo, qr, preview, Tex(Bg));
+        Texture first = preview.texture;
+        Texture2D supplied = Tex(Bg);
+        shots.CaptureTextureWithLogoAndQRCode(logo, qr, preview, supplied);
         Assert.Equal(Red, (Color32)((Texture2D)preview.texture).GetPixel(10, 1069));
+        // The scaled copy, the overlay between and the first composed image go; the supplied texture stays.
+        Assert.Equal(6, Queued().OfType<Texture2D>().Count());
+        Assert.Contains(first, Queued());
+        Assert.DoesNotContain(supplied, Queued());
     }
 
     [Fact]
