@@ -34,6 +34,11 @@ public class CamTest:MonoBehaviour
 
     void OnDrawGizmos()
     {
+        // Awake has not run outside play mode, so there is no target to draw from.
+        if (_followTarget == null)
+        {
+            return;
+        }
         Gizmos.color = Color.red;
 
         Vector3 a = _followTarget.position;

@@ -7,8 +7,10 @@ public class DevicesInfoUtil
     {
         try
         {
-            AndroidJavaClass _class = new AndroidJavaClass("com.ixrinia.dog.lib.DevicesInfoUtil");
-            return _class.CallStatic<long>("GetFreeDiskSpace");
+            using (AndroidJavaClass _class = new AndroidJavaClass("com.ixrinia.dog.lib.DevicesInfoUtil"))
+            {
+                return _class.CallStatic<long>("GetFreeDiskSpace");
+            }
         }
         catch (Exception ex)
         {

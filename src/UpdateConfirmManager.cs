@@ -40,6 +40,11 @@ public class UpdateConfirmManager
 		_resMager.LoadAsset(_confrimPanelPaths,
 						(_objj) =>
 						{
+							// A panel from an earlier confirm call that loaded first is replaced.
+							if (_confirmGamejj != null)
+							{
+								UnityEngine.Object.DestroyImmediate(_confirmGamejj);
+							}
 							_confirmGamejj = UnityEngine.Object.Instantiate(_objj[0]) as GameObject;
 							GameObject objj = GameObject.FindGameObjectWithTag("UIRoot");
 							objj = objj.transform.Find("NormalRoot").gameObject;

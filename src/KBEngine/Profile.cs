@@ -25,7 +25,7 @@ namespace KBEngine
 
 		    public void end()
 		    {
-			      if ((DateTime.Now - startTime).Milliseconds >= 100) {
+			      if ((DateTime.Now - startTime).TotalMilliseconds >= 100) {
 			      }
 		    }
 

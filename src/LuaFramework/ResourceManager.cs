@@ -162,6 +162,8 @@ namespace LuaFramework{
                 {
                     ResourceInitialedFinbished();
                 }
+                // The first tick then measures from setup, not from 1970.
+                lastTime = DateTime.Now.Subtract(m_oldTime).TotalMilliseconds;
             }
 
 

@@ -73,8 +73,9 @@ namespace com.ixrinia.plugin.res.loader.bundle {
         public static void Release() {
 
             m_vBundleDataDic.Clear();
-            // Passing true also unloads objects already loaded from the bundles. The two object
-            // maps are not cleared here.
+            m_vGameObjBundleDataDic.Clear();
+            m_vAssetObjectBundleDataDic.Clear();
+            // Passing true also unloads objects already loaded from the bundles.
             AssetBundle.UnloadAllAssetBundles(true);
         }
 
