@@ -127,6 +127,7 @@ public class SkinnedMeshCombine : MonoBehaviour
 
         List<Transform> combineBones = new List<Transform>(128);
         List<CombineInstance> combineInstance = new List<CombineInstance>(16);
+        List<Mesh> partMeshes = new List<Mesh>();
         for (int i = 0; i < parts.Length; ++i)
         {
             Transform part = parts[i];
@@ -136,6 +137,7 @@ public class SkinnedMeshCombine : MonoBehaviour
             {
                 Mesh orignMesh = srcSmr.sharedMesh;
                 Mesh srcMesh = new Mesh();
+                partMeshes.Add(srcMesh);
                 int vertexCount = orignMesh.vertexCount;
                 var verticesOffset = new Vector3[vertexCount];
                 var normalsOffset = new Vector3[vertexCount];
@@ -245,9 +247,9 @@ public class SkinnedMeshCombine : MonoBehaviour
         // combiner.
         avatarRenderer.sharedMesh.CombineMeshes(combineInstance.ToArray(), false, false);
         // The per-part meshes built above are copied into the combined mesh and no longer needed.
-        foreach (var ci in combineInstance)
+        foreach (var partMesh in partMeshes)
         {
-            Object.Destroy(ci.mesh);
+            Object.Destroy(partMesh);
         }
         avatarRenderer.materials = combineMats.ToArray();
     }
