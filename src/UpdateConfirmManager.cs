@@ -11,14 +11,14 @@ public class UpdateConfirmManager
 	static  public string _quitConfirm = "_quitConfirm";
 
 
-    private GameObject _confirmGamejj;
-    private Transform _tranform;
-	static string _confrimPanelPaths = "Assets/_Resource/Panel/UpdateConfirmPanel.prefab";
-	LuaFramework.ResourceManager _resMager;
+    private GameObject _confirmPanel;
+    private Transform _transform;
+	static string _confirmPanelPath = "Assets/_Resource/Panel/UpdateConfirmPanel.prefab";
+	LuaFramework.ResourceManager _resManager;
 
-	public UpdateConfirmManager(LuaFramework.ResourceManager resMager)
+	public UpdateConfirmManager(LuaFramework.ResourceManager resManager)
 	{
-		_resMager = resMager;
+		_resManager = resManager;
 	}
 
     /// <summary>
@@ -27,7 +27,7 @@ public class UpdateConfirmManager
     /// </summary>
     public void CloseConfirm()
     {
-        UnityEngine.Object.DestroyImmediate(_confirmGamejj);
+        UnityEngine.Object.DestroyImmediate(_confirmPanel);
     }
 
 
@@ -37,19 +37,19 @@ public class UpdateConfirmManager
     /// </summary>
     private void LoadConfirmObjects(Action func)
     {
-		_resMager.LoadAsset(_confrimPanelPaths,
-						(_objj) =>
+		_resManager.LoadAsset(_confirmPanelPath,
+						(objs) =>
 						{
 							// A panel from an earlier confirm call that loaded first is replaced.
-							if (_confirmGamejj != null)
+							if (_confirmPanel != null)
 							{
-								UnityEngine.Object.DestroyImmediate(_confirmGamejj);
+								UnityEngine.Object.DestroyImmediate(_confirmPanel);
 							}
-							_confirmGamejj = UnityEngine.Object.Instantiate(_objj[0]) as GameObject;
-							GameObject objj = GameObject.FindGameObjectWithTag("UIRoot");
-							objj = objj.transform.Find("NormalRoot").gameObject;
-                            _tranform = _confirmGamejj.transform;
-                            _tranform.SetParent(objj.transform, false);
+							_confirmPanel = UnityEngine.Object.Instantiate(objs[0]) as GameObject;
+							GameObject root = GameObject.FindGameObjectWithTag("UIRoot");
+							root = root.transform.Find("NormalRoot").gameObject;
+                            _transform = _confirmPanel.transform;
+                            _transform.SetParent(root.transform, false);
 
                             if (func != null)
                             {
@@ -61,7 +61,7 @@ public class UpdateConfirmManager
 
 	public void NetErrorConfirm(System.Action<string> func, string text)
     {
-        if (null == _confirmGamejj)
+        if (null == _confirmPanel)
         {
             LoadConfirmObjects(() => 
             {
@@ -75,9 +75,9 @@ public class UpdateConfirmManager
     }
 
 
-    public void DowdLoadConfirm(System.Action<string> func, string text)
+    public void DownLoadConfirm(System.Action<string> func, string text)
     {
-        if (null == _confirmGamejj)
+        if (null == _confirmPanel)
         {
             LoadConfirmObjects(() => 
                 {
@@ -91,7 +91,7 @@ public class UpdateConfirmManager
     }
     public void UnCompressErrorConfirm(System.Action<string> func, string text)
     {
-        if (null == _confirmGamejj)
+        if (null == _confirmPanel)
         {
             LoadConfirmObjects(() => 
                 {
@@ -126,15 +126,15 @@ public class UpdateConfirmManager
     /// The prefab must contain children biaoti, Text, OK and Quit. Listeners are cleared first so a
     /// reused panel never fires an earlier callback.
     /// </summary>
-    public void ConfirmSetting(string ti, Action<string> func, string text)
+    public void ConfirmSetting(string title, Action<string> func, string text)
     {
         Text s;
-        s = _tranform.Find("biaoti").GetComponent<Text>();
-        s.text = ti;
-        s = _tranform.Find("Text").GetComponent<Text>();
+        s = _transform.Find("biaoti").GetComponent<Text>();
+        s.text = title;
+        s = _transform.Find("Text").GetComponent<Text>();
         s.text = text;
 
-        Button yes = _tranform.Find("OK").GetComponent<Button>();
+        Button yes = _transform.Find("OK").GetComponent<Button>();
         yes.onClick.RemoveAllListeners();
         yes.onClick.AddListener(() =>
         {
@@ -145,9 +145,9 @@ public class UpdateConfirmManager
         }
         );
 
-        Button qui = _tranform.Find("Quit").GetComponent<Button>();
-        qui.onClick.RemoveAllListeners();
-        qui.onClick.AddListener(() =>
+        Button quit = _transform.Find("Quit").GetComponent<Button>();
+        quit.onClick.RemoveAllListeners();
+        quit.onClick.AddListener(() =>
         {
             if (func != null)
             {

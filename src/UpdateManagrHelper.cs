@@ -223,7 +223,7 @@ public class UpdateManagrHelper : MonoBehaviour
                 // Size rounded to whole megabytes for the prompt, e.g. 12.6 shows as "13".
                 string text = num3.ToString("F0");
                 string confirmContent = string.Format(Settings.updateConfirm, text);
-                _UpdateConfirmManager.DowdLoadConfirm(delegate (string flag)
+                _UpdateConfirmManager.DownLoadConfirm(delegate (string flag)
                 {
                     if (flag.Equals(UpdateConfirmManager._quitConfirm))
                     {
@@ -307,7 +307,7 @@ public class UpdateManagrHelper : MonoBehaviour
         if (id == EventId.FailedRequests)
         {
             _UpdateMain.CtrlWait();
-            _UpdateConfirmManager.DowdLoadConfirm(delegate (string flag)
+            _UpdateConfirmManager.DownLoadConfirm(delegate (string flag)
             {
                 if (flag.Equals(UpdateConfirmManager._quitConfirm))
                 {

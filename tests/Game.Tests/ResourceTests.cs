@@ -67,7 +67,7 @@ public class ResourceTests
     public void ConfirmPanelAndBuildConfigArriveAFrameLaterWithTheirBundles()
     {
         var confirm = new UpdateConfirmManager(rm);
-        confirm.DowdLoadConfirm(null, "msg");
+        confirm.DownLoadConfirm(null, "msg");
         string ver = null;
         Util.LoadBuildConfig(Config, c => ver = (string)c["appVer"]);
         Assert.True(ver == null && GameObject.Find("UpdateConfirmPanel(Clone)") == null);
