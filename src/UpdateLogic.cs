@@ -3,12 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the content update: makes the UpdateManager over MyHttp, drives its download in a
-/// coroutine and raises each stage through onUpdateEvenet.
+/// coroutine and raises each stage through onUpdateEvent.
 /// </summary>
 public class UpdateLogic : MonoBehaviour
 {
-    public delegate void OnUpdateEvenet(EventId id, UpdateManager updateManager);
-    public event OnUpdateEvenet onUpdateEvenet;
+    public delegate void OnUpdateEvent(EventId id, UpdateManager updateManager);
+    public event OnUpdateEvent onUpdateEvent;
 
     public UpdateManager updateManager_;
     public bool updatesAvailable_;
@@ -23,8 +23,8 @@ public class UpdateLogic : MonoBehaviour
     /// </summary>
     public void StartInitializes(string urls)
     {
-        updateManager_ = new UpdateManager(new MyHttp(), urls, (id, manager) => onUpdateEvenet(id, manager));
-        DownLoadBegain();
+        updateManager_ = new UpdateManager(new MyHttp(), urls, (id, manager) => onUpdateEvent(id, manager));
+        DownLoadBegin();
     }
 
     public void InitVariables()
@@ -34,7 +34,7 @@ public class UpdateLogic : MonoBehaviour
         updateManager_.bytesDownloaded = 0;
     }
 
-    public void DownLoadBegain()
+    public void DownLoadBegin()
     {
         StartCoroutine(updateManager_.Download());
     }

@@ -34,7 +34,7 @@ public class UpdateManagrHelper : MonoBehaviour
 
     private GameObject _managerObjs;
     private UpdateManagrHelper.UpdateManagerFlag _managerFlag;
-    private UpdateLogic _UpdateMain;
+    private UpdateLogic _updateLogic;
     private Slider slider;
     private Text text;
     private UpdateConfirmManager updateConfirmManager;
@@ -42,12 +42,12 @@ public class UpdateManagrHelper : MonoBehaviour
     private bool repair_;
     public static string _versionTextUrl = "Assets/_Resource/Config/BuildConfig.txt";
     private string progressMsg;
-    private bool mRuningUpdates = false;
-    private string mAssetBoundRoot;
+    private bool mRunningUpdates = false;
+    private string mAssetBundleRoot;
     private string mWriteRoot;
     private string mDownloadRoot;
     private StringBuilder _loadingText;
-    private float unCompressProgess;
+    private float unCompressProgress;
     public delegate void OnUpdateExit();
     public UpdateManagrHelper.OnUpdateExit onUpdateExit { get; set; }
     
@@ -57,11 +57,11 @@ public class UpdateManagrHelper : MonoBehaviour
         _managerFlag = UpdateManagrHelper.UpdateManagerFlag.Update;
 
         _loadingText = new StringBuilder();
-        unCompressProgess = 0;
-        mRuningUpdates = false;
+        unCompressProgress = 0;
+        mRunningUpdates = false;
         // The bundled archive sits under read-only streaming assets, while scripts unpack under
         // persistentDataPath because that is writable.
-        mAssetBoundRoot = (Path.GetFullPath(Application.streamingAssetsPath + "/bundles"));
+        mAssetBundleRoot = (Path.GetFullPath(Application.streamingAssetsPath + "/bundles"));
         mWriteRoot = (Path.GetFullPath(Application.persistentDataPath + "/LuaScripts/lua"));
         mDownloadRoot = (Path.GetFullPath(Application.persistentDataPath + "/download"));
         StartUpdate();
@@ -99,16 +99,16 @@ public class UpdateManagrHelper : MonoBehaviour
                         OnUpdateManagerCallEnd();
                         return;
                     }
-                    mRuningUpdates = true;
+                    mRunningUpdates = true;
 
                     // UpdateLogic is added and subscribed together, so a repeat pass never adds a
-                    // second OnUpdateEvenet handler.
+                    // second OnUpdateEvent handler.
                     if (null == _managerObjs.GetComponent<UpdateLogic>())
                     {
-                        _UpdateMain = _managerObjs.AddComponent<UpdateLogic>();
-                        _UpdateMain.onUpdateEvenet += new UpdateLogic.OnUpdateEvenet(OnUpdateEvenet);
+                        _updateLogic = _managerObjs.AddComponent<UpdateLogic>();
+                        _updateLogic.onUpdateEvent += new UpdateLogic.OnUpdateEvent(OnUpdateEvent);
                     }
-                    _UpdateMain.StartInitializes(urls);
+                    _updateLogic.StartInitializes(urls);
                     return;
                 });
                 return;
@@ -128,20 +128,18 @@ public class UpdateManagrHelper : MonoBehaviour
 
     public static string GetVersionUrl()
     {
-        string empty = string.Empty;
-        empty = "http://updates.example/VersionsCheck/Android";
-        return empty;
+        return "http://updates.example/VersionsCheck/Android";
     }
 
     public void Update()
     {
         if (showProgress_)
         {
-            // During unpacking, unCompressProgess drives the bar instead of the update manager's
+            // During unpacking, unCompressProgress drives the bar instead of the update manager's
             // progress.
-            if (_UpdateMain != null && null != _UpdateMain.updateManager_ && _managerFlag != UpdateManagrHelper.UpdateManagerFlag.UnCompress)
+            if (_updateLogic != null && null != _updateLogic.updateManager_ && _managerFlag != UpdateManagrHelper.UpdateManagerFlag.UnCompress)
             {
-                SetProgressNum(_UpdateMain.updateManager_.progress);
+                SetProgressNum(_updateLogic.updateManager_.progress);
                 // Settings.downloading is both a state marker and a format string that takes the
                 // downloaded and total megabytes.
                 if (progressMsg_ == Settings.downloading)
@@ -149,22 +147,22 @@ public class UpdateManagrHelper : MonoBehaviour
                     // Cleared each frame so the text does not accumulate.
                     _loadingText.Remove(0, _loadingText.Length);
                     // Bytes to megabytes, e.g. 5242880 / 1024 / 1024 = 5.00.
-                    float num = _UpdateMain.updateManager_.bytesDownloaded / 1024f / 1024f;
-                    float num2 = _UpdateMain.updateManager_.downloadSize / 1024f / 1024f;
-                    _loadingText = _loadingText.AppendFormat(progressMsg_, num.ToString("F2"), num2.ToString("F2"));
+                    float downloadedMB = _updateLogic.updateManager_.bytesDownloaded / 1024f / 1024f;
+                    float totalMB = _updateLogic.updateManager_.downloadSize / 1024f / 1024f;
+                    _loadingText = _loadingText.AppendFormat(progressMsg_, downloadedMB.ToString("F2"), totalMB.ToString("F2"));
                     SetProgressDesc(_loadingText.ToString());
                 }
                 else
                 {
                     // Progress runs 0 to 1, and "0." rounds to a whole percent, e.g. 0.456 gives
                     // "46%".
-                    SetProgressDesc(this.progressMsg_ + (_UpdateMain.updateManager_.progress * 100f).ToString("0.") + "%");
+                    SetProgressDesc(this.progressMsg_ + (_updateLogic.updateManager_.progress * 100f).ToString("0.") + "%");
                 }
             }
             else
             {
-                SetProgressNum(unCompressProgess);
-                SetProgressDesc(this.progressMsg_ + (unCompressProgess * 100f).ToString("0.") + "%");
+                SetProgressNum(unCompressProgress);
+                SetProgressDesc(this.progressMsg_ + (unCompressProgress * 100f).ToString("0.") + "%");
             }
         }
         // Unpacking finishes inside the version callback; cleanup and exit happen on the next
@@ -172,12 +170,12 @@ public class UpdateManagrHelper : MonoBehaviour
         if (_managerFlag == UpdateManagrHelper.UpdateManagerFlag.UnCompressExit)
         {
 
-            string text = Path.GetFullPath(mDownloadRoot + "/gsx.zip");
-            if (File.Exists(text))
+            string downloadedZip = Path.GetFullPath(mDownloadRoot + "/gsx.zip");
+            if (File.Exists(downloadedZip))
             {
                 // OnUpdateManagerCallEnd tests for this downloaded archive first, so it is removed
                 // once unpacked.
-                File.Delete(text);
+                File.Delete(downloadedZip);
             }
             // Leaving UnCompressExit makes this block run only once.
             _managerFlag = UpdateManagerFlag.ResourcesInit;
@@ -188,7 +186,7 @@ public class UpdateManagrHelper : MonoBehaviour
         }
     }
 
-    public void OnUpdateEvenet(EventId id, UpdateManager updateManager)
+    public void OnUpdateEvent(EventId id, UpdateManager updateManager)
     {
         if (id == EventId.Updating)
         {
@@ -209,26 +207,25 @@ public class UpdateManagrHelper : MonoBehaviour
             if (!repair_)
             {
                 showProgress_ = false;
-                _UpdateMain.updatesAvailable_ = true;
-                float num = updateManager.bytesDownloaded / 1024f / 1024f;
-                float num2 = updateManager.downloadSize / 1024f / 1024f;
-                progressMsg_ = "Download: " + num.ToString("F2") + "/" + num2.ToString("F2") + " MBytes";
+                _updateLogic.updatesAvailable_ = true;
+                float downloadedMB = updateManager.bytesDownloaded / 1024f / 1024f;
+                float totalMB = updateManager.downloadSize / 1024f / 1024f;
+                progressMsg_ = "Download: " + downloadedMB.ToString("F2") + "/" + totalMB.ToString("F2") + " MBytes";
             }
             // On mobile data the transfer is paused with CtrlWait and resumes through CtrlContinue
             // only if the player confirms.
             if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
             {
-                _UpdateMain.CtrlWait();
-                float num3 = updateManager.downloadSize / 1024f / 1024f;
+                _updateLogic.CtrlWait();
+                float sizeMB = updateManager.downloadSize / 1024f / 1024f;
                 // Size rounded to whole megabytes for the prompt, e.g. 12.6 shows as "13".
-                string text = num3.ToString("F0");
-                string confirmContent = string.Format(Settings.updateConfirm, text);
+                string confirmContent = string.Format(Settings.updateConfirm, sizeMB.ToString("F0"));
                 _UpdateConfirmManager.DownLoadConfirm(delegate (string flag)
                 {
                     if (flag.Equals(UpdateConfirmManager._quitConfirm))
                     {
                         _UpdateConfirmManager.CloseConfirm();
-                        _UpdateMain.CtrlContinue();
+                        _updateLogic.CtrlContinue();
                     }
                     else
                     {
@@ -254,7 +251,7 @@ public class UpdateManagrHelper : MonoBehaviour
         if (id == EventId.DownloadFinished)
         {
             // Apply starts here only for foreground downloads, with relaxed verification.
-            if (!_UpdateMain.downloadBackground_)
+            if (!_updateLogic.downloadBackground_)
             {
                 updateManager.verifyMode = VerifyMode.Relaxed;
                 updateManager.StartApplyUpdate();
@@ -295,24 +292,24 @@ public class UpdateManagrHelper : MonoBehaviour
         if (id == EventId.ApplyFailed)
         {
             // 如果解析失败，则自动重新下载更新
-            _UpdateMain.InitVariables();
+            _updateLogic.InitVariables();
             this.repair_ = true;
-            _UpdateMain.playAfterApplied_ = true;
+            _updateLogic.playAfterApplied_ = true;
             updateManager.ClearApplyFlag();
             updateManager.verifyMode = VerifyMode.Strict;
-            _UpdateMain.DownLoadBegain();
+            _updateLogic.DownLoadBegin();
             return;
         }
         // Failed requests pause the transfer until the player retries or quits.
         if (id == EventId.FailedRequests)
         {
-            _UpdateMain.CtrlWait();
+            _updateLogic.CtrlWait();
             _UpdateConfirmManager.DownLoadConfirm(delegate (string flag)
             {
                 if (flag.Equals(UpdateConfirmManager._quitConfirm))
                 {
                     _UpdateConfirmManager.CloseConfirm();
-                    _UpdateMain.CtrlContinue();
+                    _updateLogic.CtrlContinue();
                 }
                 else
                 {
@@ -342,11 +339,11 @@ public class UpdateManagrHelper : MonoBehaviour
         }
         // needUpdates is true on first install or when the stored version differs from resVer.
         GetAppVersion((parentVersion, currentVersion, needUpdates) => {
-            mRuningUpdates = needUpdates;
+            mRunningUpdates = needUpdates;
             // Stores resVer so the next launch compares against it.
             SetPreAppVersion(currentVersion);
             //如果版本升级差异大，则不进行热更新，需要做覆盖安装 或者 热更新文件不存在 或者 解压后的文件不存在,或者不是最新的zip文件
-            if (!unCompress && (mRuningUpdates || !Directory.Exists(unDir) || InvalidFiles(unDir, defaultZip)))
+            if (!unCompress && (mRunningUpdates || !Directory.Exists(unDir) || InvalidFiles(unDir, defaultZip)))
             {
                 srcZip = defaultZip;
                 unCompress = true;
@@ -405,19 +402,19 @@ public class UpdateManagrHelper : MonoBehaviour
     }
 
     /**
-	 * string zipDirectoryPath :待解压的Zip文件路径，如"E://ddd//IOS.zip"
-	 * string unZipDirecotyPath :解压到的目录，如“E://ddd//TT/"
+	 * string zipFilePath :待解压的Zip文件路径，如"E://ddd//IOS.zip"
+	 * string unZipDirectoryPath :解压到的目录，如“E://ddd//TT/"
 	 * string Password 解压密码（没有密码传""或null）
 	 */
-    public void UnZipDirectory(string zipDirectoryPath, string unZipDirecotyPath, string Password)
+    public void UnZipDirectory(string zipFilePath, string unZipDirectoryPath, string Password)
     {
         // Strips trailing backslashes so joining with "/" gives one separator, e.g. "C:\a\\"
         // becomes "C:\a".
-        while (unZipDirecotyPath.LastIndexOf("\\") + 1 == unZipDirecotyPath.Length)
+        while (unZipDirectoryPath.LastIndexOf("\\") + 1 == unZipDirectoryPath.Length)
         {
-            unZipDirecotyPath = unZipDirecotyPath.Substring(0, unZipDirecotyPath.Length - 1);
+            unZipDirectoryPath = unZipDirectoryPath.Substring(0, unZipDirectoryPath.Length - 1);
         }
-        using (ZipInputStream stream = new ZipInputStream(File.OpenRead(zipDirectoryPath)))
+        using (ZipInputStream stream = new ZipInputStream(File.OpenRead(zipFilePath)))
         {
             // A null or empty password leaves the stream without one.
             if (Password != null && Password.Length > 0)
@@ -429,7 +426,7 @@ public class UpdateManagrHelper : MonoBehaviour
             while ((entry = stream.GetNextEntry()) != null)
             {
                 // Entries that resolve outside the target folder, such as "../x", are skipped.
-                if (!IsInsideDirectory(unZipDirecotyPath, unZipDirecotyPath + "/" + entry.Name))
+                if (!IsInsideDirectory(unZipDirectoryPath, unZipDirectoryPath + "/" + entry.Name))
                 {
                     continue;
                 }
@@ -438,7 +435,7 @@ public class UpdateManagrHelper : MonoBehaviour
                 string fileName = Path.GetFileName(entry.Name);
                 if (!string.IsNullOrEmpty(path))
                 {
-                    Directory.CreateDirectory(unZipDirecotyPath + "/" + path);
+                    Directory.CreateDirectory(unZipDirectoryPath + "/" + path);
                 }
                 if (!string.IsNullOrEmpty(fileName))
                 {
@@ -449,27 +446,27 @@ public class UpdateManagrHelper : MonoBehaviour
 
                     if (entry.IsDirectory)
                     {
-                        path = Path.GetDirectoryName(unZipDirecotyPath + "/" + entry.Name);
+                        path = Path.GetDirectoryName(unZipDirectoryPath + "/" + entry.Name);
                         Directory.CreateDirectory(path);
                     }
                     else
                     {
-                        if (!Directory.Exists(unZipDirecotyPath))
+                        if (!Directory.Exists(unZipDirectoryPath))
                         {
-                            Directory.CreateDirectory(unZipDirecotyPath);
+                            Directory.CreateDirectory(unZipDirectoryPath);
                         }
                     }
 
                     // File.Create overwrites any existing file of the same name.
-                    using (FileStream stream2 = File.Create(unZipDirecotyPath + "/" + entry.Name))
+                    using (FileStream file = File.Create(unZipDirectoryPath + "/" + entry.Name))
                     {
                         // Copies in buffer-sized chunks until Read returns 0.
                         while (true)
                         {
-                            int num = stream.Read(buffer, 0, buffer.Length);
-                            if (num > 0)
+                            int count = stream.Read(buffer, 0, buffer.Length);
+                            if (count > 0)
                             {
-                                stream2.Write(buffer, 0, num);
+                                file.Write(buffer, 0, count);
                             }
                             else
                             {
@@ -575,11 +572,11 @@ public class UpdateManagrHelper : MonoBehaviour
     {
     }
 
-    private void SetProgressNum(float ptage)
+    private void SetProgressNum(float percentage)
     {
         if (null != _slider)
         {
-            _slider.value = ptage;
+            _slider.value = percentage;
         }
     }
 

@@ -115,7 +115,7 @@ public class UpdateKitTests : IDisposable
     void Start(VerifyMode mode, Action<EventId> more = null)
     {
         logic = new GameObject("update").AddComponent<UpdateLogic>();
-        logic.onUpdateEvenet += (id, m) =>
+        logic.onUpdateEvent += (id, m) =>
         {
             ids.Add(id);
             if (id == EventId.DownloadFinished)
@@ -188,7 +188,7 @@ public class UpdateKitTests : IDisposable
             files["a.bin"] = "good";
             logic.InitVariables();
             logic.updateManager_.ClearApplyFlag();
-            logic.DownLoadBegain();
+            logic.DownLoadBegin();
         });
         RunUntil(EventId.ApplyFinished);
         Assert.Equal(Applied.Take(6).Append(EventId.ApplyFailed).Concat(Applied), ids);
