@@ -104,12 +104,11 @@ namespace LuaFramework
         /// </summary>
         public void CreatePanel(string name, int panelType, LuaFunction func = null)
         {
-            string abName = name;
             string path = name.ToLower() + ".unity3d";
             int lindex = name.LastIndexOf("/");
             // For example "Panels/Login" loads "panels/login.unity3d" and names the object
             // "Login". With no slash, lindex is -1 and the whole name is kept.
-            string loadAseetName = name.Substring(lindex + 1, name.Length - lindex - 1);
+            string loadAssetName = name.Substring(lindex + 1, name.Length - lindex - 1);
             ResManager.LoadAsset(path, (objs) =>
             {
                 // An empty or non-prefab result returns silently, so func is never called.
@@ -117,8 +116,8 @@ namespace LuaFramework
                     return;
                 GameObject prefab = objs[0] as GameObject;
                 if (prefab == null) return;
-                GameObject go = Instantiate(prefab) as GameObject;
-                go.name = loadAseetName;
+                GameObject go = Instantiate(prefab);
+                go.name = loadAssetName;
                 go.layer = LayerMask.NameToLayer("UI");
                 Transform parent = null;
                 switch (panelType)

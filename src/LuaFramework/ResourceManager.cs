@@ -11,7 +11,7 @@ namespace LuaFramework{
                 
         //-----------------------bundle---------------------
 
-        private System.Action ResourceInitialedFinbished = null;
+        private System.Action ResourceInitialedFinished = null;
         private ixrinia.ldj.sdk.AssetBundlerLoader mAssetBundleLoader;
         private BundleSolutionSDK.UpdateManager mUpdateMgr;
         public bool isInitialed = false; // 必须要先初始化，否则Update中可能调用到未定义值
@@ -50,7 +50,7 @@ namespace LuaFramework{
             }
             else
             {
-                ResourceInitialedFinbished = initOK;    
+                ResourceInitialedFinished = initOK;    
             }
         }
 
@@ -76,16 +76,13 @@ namespace LuaFramework{
         {
             if (useBundle == false)
             {
-                string resPath = path;
-                
-                Debug.LogError("resPath:"+ resPath);
+                Debug.LogError("resPath:"+ path);
                 com.ixrinia.plugin.res.EditorResConfig res = new com.ixrinia.plugin.res.EditorResConfig();
-                res.AssetPath = resPath;
+                res.AssetPath = path;
 
                 return res;
             }
             {
-                string resPath = path; 
         		// A null bundle name means the path is unknown, and the config is null.
         		string bundleString =mAssetBundleLoader.GetBundleName(path);
                 if (bundleString == null)
@@ -101,7 +98,7 @@ namespace LuaFramework{
                 resStrList.AddRange(resDependencies);
 
                 com.ixrinia.plugin.res.BundleResConfig res = new com.ixrinia.plugin.res.BundleResConfig();
-                res.AssetPath = resPath; 
+                res.AssetPath = path; 
                 res.BundleNameArray = resStrList.ToArray();
 
                  
@@ -158,9 +155,9 @@ namespace LuaFramework{
                 com.ixrinia.plugin.res.ResourceManager.Singleton.Init(preLoadAssets);
 
 
-                if (ResourceInitialedFinbished != null)
+                if (ResourceInitialedFinished != null)
                 {
-                    ResourceInitialedFinbished();
+                    ResourceInitialedFinished();
                 }
                 // The first tick then measures from setup, not from 1970.
                 lastTime = DateTime.Now.Subtract(m_oldTime).TotalMilliseconds;
@@ -204,8 +201,7 @@ namespace LuaFramework{
             {
                 if (func!= null)
                 {   
-                    UnityEngine.Object res = null;
-              		func(new UnityEngine.Object[] { res });
+              		func(new UnityEngine.Object[] { null });
                 }
             }
             else 
@@ -243,9 +239,8 @@ namespace LuaFramework{
             // result to its request.
             if (resID < 0)
             {
-                UnityEngine.Object go = null;
                 if (LoadResourceAsyncCallBack != null)
-                    LoadResourceAsyncCallBack.Call<int, int, UnityEngine.Object>((int)EventId.LOADRESOUCE_CALLBACK, idIndex, go);
+                    LoadResourceAsyncCallBack.Call<int, int, UnityEngine.Object>((int)EventId.LOADRESOUCE_CALLBACK, idIndex, null);
                
             }
             else 
@@ -312,7 +307,7 @@ namespace LuaFramework{
         public AsyncOperation LoadSceneAsync(string resPath, int idIndex, UnityEngine.SceneManagement.LoadSceneMode mode = UnityEngine.SceneManagement.LoadSceneMode.Single)
         {
             com.ixrinia.plugin.res.ResourceManager.Singleton.LoadSceneAsync(resPath, mode);
-            com.ixrinia.plugin.res.ResourceManager.Singleton.RegisterSceneLoadedCallBack((string sceneName, com.ixrinia.plugin.res.callback.ResourceCallback.LoadSceneState state, float progress, int erroCode) =>
+            com.ixrinia.plugin.res.ResourceManager.Singleton.RegisterSceneLoadedCallBack((string sceneName, com.ixrinia.plugin.res.callback.ResourceCallback.LoadSceneState state, float progress, int errorCode) =>
             {
                 // Lua hears only about the Finished state; progress and other states are dropped.
                 // The method always returns null, so completion is known only through this

@@ -39,8 +39,7 @@ namespace LuaFramework
 
             rect.width = Screen.width;
             rect.height = Screen.height;
-            var path = CutImage(name, preview);
-            return path;
+            return CutImage(name, preview);
         }
         /// <summary>
         /// 截屏
@@ -153,8 +152,7 @@ namespace LuaFramework
 
 		public string SaveTextureWithLogoAndQRCode()
 		{
-            var path = SavePhoto(textureWithLogoAndQRCode.EncodeToPNG(), textureWithLogoAndQRCodeName);
-			return path;
+            return SavePhoto(textureWithLogoAndQRCode.EncodeToPNG(), textureWithLogoAndQRCodeName);
 		}
 
         /// <summary>
