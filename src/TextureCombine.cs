@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class TextureCombine
 {
-	public enum WaterMarkConrner
+	public enum WaterMarkCorner
 	{
 		uperLeft,
 		lowerRight
@@ -15,11 +15,11 @@ public static class TextureCombine
 	/// Returns a new texture: baseTex with overlay alpha-blended into the corner, offset pixels in
 	/// from the corner's two edges. baseTex itself is left as it is.
 	/// </summary>
-	public static Texture2D TextureOverlay(Texture2D baseTex, Texture2D overlay, WaterMarkConrner corner, Vector2 offset)
+	public static Texture2D TextureOverlay(Texture2D baseTex, Texture2D overlay, WaterMarkCorner corner, Vector2 offset)
 	{
 		Texture2D result = new Texture2D(baseTex.width, baseTex.height, baseTex.format, false);
 		result.SetPixels32(baseTex.GetPixels32());
-		bool upperLeft = corner == WaterMarkConrner.uperLeft;
+		bool upperLeft = corner == WaterMarkCorner.uperLeft;
 		// Texture rows count from the bottom.
 		int left = upperLeft ? (int)offset.x : baseTex.width - overlay.width - (int)offset.x;
 		int bottom = upperLeft ? baseTex.height - overlay.height - (int)offset.y : (int)offset.y;

@@ -71,12 +71,12 @@ namespace LuaFramework
             Texture2D capture = tex;
             tex = ScaleTexture(tex, 1920, 1080);
             Destroy(capture);
-            Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkConrner.uperLeft, new Vector2(10, 10));
+            Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkCorner.uperLeft, new Vector2(10, 10));
             if (textureWithLogoAndQRCode != null)
             {
                 Destroy(textureWithLogoAndQRCode);
             }
-            textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkConrner.lowerRight, new Vector2(10, 10));
+            textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkCorner.lowerRight, new Vector2(10, 10));
             Destroy(tex);
             Destroy(tempTexture);
             textureWithLogoAndQRCodeName = string.Format("ScreenshotImage_{0}.png", GetCurTime());
@@ -124,12 +124,12 @@ namespace LuaFramework
         {
             tex = ScaleTexture(tex, 1920, 1080);
 
-            Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkConrner.uperLeft, new Vector2(10, 10));
+            Texture2D tempTexture = TextureCombine.TextureOverlay(tex, logo, TextureCombine.WaterMarkCorner.uperLeft, new Vector2(10, 10));
             if (textureWithLogoAndQRCode != null)
             {
                 Destroy(textureWithLogoAndQRCode);
             }
-            textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkConrner.lowerRight, new Vector2(10, 10));
+            textureWithLogoAndQRCode = TextureCombine.TextureOverlay(tempTexture, QRcode, TextureCombine.WaterMarkCorner.lowerRight, new Vector2(10, 10));
             // The supplied texture stays; the scaled copy and the overlay between are destroyed.
             Destroy(tex);
             Destroy(tempTexture);
