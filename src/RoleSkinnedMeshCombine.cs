@@ -12,7 +12,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
 
     void Awake()
     {
-        EnsueAvatarRenderer();
+        EnsureAvatarRenderer();
     }
 
     public SkinnedMeshRenderer SkinnedAvatarRenderer { get { return skinnedAvatarRenderer; } }
@@ -23,7 +23,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
     /// Finds or creates the "SkinnedAvatar" child and caches its renderer. It is safe to call
     /// repeatedly, because an existing child and renderer are reused rather than duplicated.
     /// </summary>
-    private SkinnedMeshRenderer EnsueAvatarRenderer()
+    private SkinnedMeshRenderer EnsureAvatarRenderer()
     {
         Transform avatarTrans = transform.Find("SkinnedAvatar");
         if (avatarTrans == null)
@@ -138,7 +138,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
     /// </summary>
     public void CombineParts(Transform[] parts, bool skinnedHair)
     {
-        SkinnedMeshRenderer avatarRenderer = EnsueAvatarRenderer();
+        SkinnedMeshRenderer avatarRenderer = EnsureAvatarRenderer();
         {
             Transform headTrans = CheckAnimBone(parts[0], "Bip001 Head", "AttachNodeHead");
             headAnimator = headTrans.GetComponent<Animator>();
@@ -186,27 +186,27 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                     {
                         srcMesh = new Mesh();
                         bakedMeshes.Add(srcMesh);
-                        var orignMesh = srcSmr.sharedMesh;
+                        var originMesh = srcSmr.sharedMesh;
 
                         var tempToVector4 = new Vector4();
-                        var originVertices = orignMesh.vertices;
-                        var originNormals = orignMesh.normals;
-                        var originTangents = orignMesh.tangents;
-                        var originUVs = orignMesh.uv;
-                        var originVertLen = orignMesh.vertexCount;
+                        var originVertices = originMesh.vertices;
+                        var originNormals = originMesh.normals;
+                        var originTangents = originMesh.tangents;
+                        var originUVs = originMesh.uv;
+                        var originVertLen = originMesh.vertexCount;
                         var fixVertices = new Vector3[originVertLen];
                         var fixNormals = new Vector3[originVertLen];
                         var fixTangents = new Vector3[originVertLen];
                         var fixTangents4 = new Vector4[originVertLen];
                         var fixUVs = new Vector2[originVertLen];
-                        for (int s = 0; s < orignMesh.blendShapeCount; ++s)
+                        for (int s = 0; s < originMesh.blendShapeCount; ++s)
                         {
                             if (srcSmr.GetBlendShapeWeight(s) > 0)
                             {
                                 var sVertices = new Vector3[originVertLen];
                                 var sNormals = new Vector3[originVertLen];
                                 var sTangents = new Vector3[originVertLen];
-                                orignMesh.GetBlendShapeFrameVertices(s, 0, sVertices, sNormals, sTangents);
+                                originMesh.GetBlendShapeFrameVertices(s, 0, sVertices, sNormals, sTangents);
                                 for (int v = 0; v < originVertLen; ++v)
                                 {
                                     fixVertices[v] += sVertices[v];
@@ -231,16 +231,16 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                         if (originTangents.Length > 0) srcMesh.tangents = fixTangents4;
                         if (originUVs.Length > 0) srcMesh.uv = fixUVs;
 
-                        srcMesh.indexFormat = orignMesh.indexFormat;
+                        srcMesh.indexFormat = originMesh.indexFormat;
                         // Skinning data is copied unchanged, so bone indices still refer to this
                         // renderer's own bone order.
-                        srcMesh.boneWeights = orignMesh.boneWeights;
-                        srcMesh.bindposes = orignMesh.bindposes;
-                        srcMesh.subMeshCount = orignMesh.subMeshCount;
-                        for (int s = 0; s < orignMesh.subMeshCount; ++s)
+                        srcMesh.boneWeights = originMesh.boneWeights;
+                        srcMesh.bindposes = originMesh.bindposes;
+                        srcMesh.subMeshCount = originMesh.subMeshCount;
+                        for (int s = 0; s < originMesh.subMeshCount; ++s)
                         {
-                            srcMesh.SetTriangles(orignMesh.GetTriangles(s), s);
-                            srcMesh.SetIndices(orignMesh.GetIndices(s), orignMesh.GetTopology(s), s);
+                            srcMesh.SetTriangles(originMesh.GetTriangles(s), s);
+                            srcMesh.SetIndices(originMesh.GetIndices(s), originMesh.GetTopology(s), s);
                         }
                     }
                     else

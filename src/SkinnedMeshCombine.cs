@@ -16,7 +16,7 @@ public class SkinnedMeshCombine : MonoBehaviour
     /// each time it is called. The old components are destroyed with a deferred Destroy before the
     /// new ones are added.
     /// </summary>
-    private SkinnedMeshRenderer EnsueAvatarRenderer()
+    private SkinnedMeshRenderer EnsureAvatarRenderer()
     {
         Transform avatarTrans = transform.Find("SkinnedAvatar");
         if (avatarTrans == null)
@@ -99,7 +99,7 @@ public class SkinnedMeshCombine : MonoBehaviour
     /// <param name="parts">需要叠加的模型</param>
     public void CombineParts(Transform root, Transform main, Transform[] parts, int[] blendShapeIndex)
     {
-        SkinnedMeshRenderer avatarRenderer = EnsueAvatarRenderer();
+        SkinnedMeshRenderer avatarRenderer = EnsureAvatarRenderer();
         var combineMats = new List<Material>(5);
 
         SkinnedMeshRenderer mainSmr = main.GetComponent<SkinnedMeshRenderer>();
@@ -107,7 +107,7 @@ public class SkinnedMeshCombine : MonoBehaviour
         int allBonesLength = allBones.Length;
         // Bind poses are taken from main by bone name, so parts authored against another skeleton
         // pose still line up with main's bones.
-        Matrix4x4[] mechineBindPose = mainSmr.sharedMesh.bindposes;
+        Matrix4x4[] mainBindPoses = mainSmr.sharedMesh.bindposes;
         Dictionary<string, Transform> allBoneMap = new Dictionary<string, Transform>(allBonesLength);
         for (int i = 0; i < allBonesLength; ++i)
         {
@@ -135,10 +135,10 @@ public class SkinnedMeshCombine : MonoBehaviour
 
             foreach (var srcSmr in srcSmrs)
             {
-                Mesh orignMesh = srcSmr.sharedMesh;
+                Mesh originMesh = srcSmr.sharedMesh;
                 Mesh srcMesh = new Mesh();
                 partMeshes.Add(srcMesh);
-                int vertexCount = orignMesh.vertexCount;
+                int vertexCount = originMesh.vertexCount;
                 var verticesOffset = new Vector3[vertexCount];
                 var normalsOffset = new Vector3[vertexCount];
                 var tangentsOffset = new Vector3[vertexCount];
@@ -149,18 +149,18 @@ public class SkinnedMeshCombine : MonoBehaviour
                     // current weights are ignored. When no shape is chosen the offsets stay zero
                     // and the original mesh is copied as it is.
                     int step = blendShapeIndex.Length > i ? blendShapeIndex[i] : -1;
-                    if (step >= 0 && step < orignMesh.blendShapeCount)
+                    if (step >= 0 && step < originMesh.blendShapeCount)
                     {
-                        orignMesh.GetBlendShapeFrameVertices(step, 0, verticesOffset, normalsOffset, tangentsOffset);
+                        originMesh.GetBlendShapeFrameVertices(step, 0, verticesOffset, normalsOffset, tangentsOffset);
                     }
                 }// 合并不同服装的改变影响
 
                 var tempToVector4 = new Vector4();
                 #region mesh
-                var originVertices = orignMesh.vertices;
-                var originNormals = orignMesh.normals;
-                var originTangents = orignMesh.tangents;
-                var originUVs = orignMesh.uv;
+                var originVertices = originMesh.vertices;
+                var originNormals = originMesh.normals;
+                var originTangents = originMesh.tangents;
+                var originUVs = originMesh.uv;
                 // Normals, tangents and UVs are copied only when the part's mesh has them.
                 for (int v = 0; v < vertexCount; ++v)
                 {
@@ -176,18 +176,18 @@ public class SkinnedMeshCombine : MonoBehaviour
                 if (originUVs.Length > 0) srcMesh.uv = fixUVs;
                 #endregion
 
-                srcMesh.indexFormat = orignMesh.indexFormat;
-                srcMesh.boneWeights = orignMesh.boneWeights;
-                srcMesh.colors = orignMesh.colors;
+                srcMesh.indexFormat = originMesh.indexFormat;
+                srcMesh.boneWeights = originMesh.boneWeights;
+                srcMesh.colors = originMesh.colors;
                 #region BINDPOSE
                 Transform[] srcBones = srcSmr.bones;
                 // The loop runs over the bindpose count and indexes srcBones with it. The renderer
                 // must therefore have at least as many bones as its mesh has bind poses.
-                int srcBonesLen = orignMesh.bindposes.Length;
+                int srcBonesLen = originMesh.bindposes.Length;
                 var myBindposes = new Matrix4x4[srcBonesLen];
                 for (int k = 0; k < srcBonesLen; ++k)
                 {
-                    myBindposes[k] = orignMesh.bindposes[k];
+                    myBindposes[k] = originMesh.bindposes[k];
                     var boneName = srcBones[k].name;
                     if (!allBoneMap.ContainsKey(boneName))
                     {
@@ -201,16 +201,16 @@ public class SkinnedMeshCombine : MonoBehaviour
                         continue;
                     }
                     var id = mainBonesMap[boneName];
-                    myBindposes[k] = mechineBindPose[id];
+                    myBindposes[k] = mainBindPoses[id];
                 }
                 srcMesh.bindposes = myBindposes;
                 #endregion
 
-                srcMesh.subMeshCount = orignMesh.subMeshCount;
-                for (int j = 0; j < orignMesh.subMeshCount; ++j)
+                srcMesh.subMeshCount = originMesh.subMeshCount;
+                for (int j = 0; j < originMesh.subMeshCount; ++j)
                 {
-                    srcMesh.SetTriangles(orignMesh.GetTriangles(j), j);
-                    srcMesh.SetIndices(orignMesh.GetIndices(j), orignMesh.GetTopology(j), j);
+                    srcMesh.SetTriangles(originMesh.GetTriangles(j), j);
+                    srcMesh.SetIndices(originMesh.GetIndices(j), originMesh.GetTopology(j), j);
 
                     // The bone list is appended per submesh, to match how CombineMeshes offsets
                     // bone indices for each instance.
