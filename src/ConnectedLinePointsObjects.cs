@@ -88,17 +88,17 @@ public class WayPath
         {
             if (list.Count == 1)
             {
-                LineSegment he2 = new LineSegment();
-                he2.Begin = list[i];
-                he2.End = list[i];
-                m_WayPath.Add(he2);
+                LineSegment segment = new LineSegment();
+                segment.Begin = list[i];
+                segment.End = list[i];
+                m_WayPath.Add(segment);
             }
             else if (i != list.Count - 1)
             {
-                LineSegment he2 = new LineSegment();
-                he2.Begin = list[i];
-                he2.End = list[i + 1];
-                m_WayPath.Add(he2);
+                LineSegment segment = new LineSegment();
+                segment.Begin = list[i];
+                segment.End = list[i + 1];
+                m_WayPath.Add(segment);
             }
         }
     }

@@ -18,14 +18,14 @@ public class DevicesInfoUtil
         }
         // Reached only when the Java call throws; the exception is logged and 1024 is returned
         // instead.
-        return (long)1024;
+        return 1024;
     }
 
     public static void GameReStart()
     {
         AndroidJavaClass _class = new AndroidJavaClass("com.ixrinia.dog.lib.Restart");
-        AndroidJavaObject aa = _class.CallStatic<AndroidJavaObject>("getInstance", new object[] {"ReStart"});
-        aa.Call("restart");
+        AndroidJavaObject restart = _class.CallStatic<AndroidJavaObject>("getInstance", new object[] {"ReStart"});
+        restart.Call("restart");
     }
 
 }

@@ -15,7 +15,7 @@ internal class MyHttpRequest : BundleSolutionSDK.HttpRequest
     {
         web_ = UnityWebRequest.Get(url);
         // The Range end is inclusive, so offset 100 and length 50 give "bytes=100-149".
-        web_.SetRequestHeader("Range", "bytes=" + offset + "-" + (offset + length - 1L));
+        web_.SetRequestHeader("Range", "bytes=" + offset + "-" + (offset + length - 1));
         range_ = true;
     }
 
@@ -27,7 +27,7 @@ internal class MyHttpRequest : BundleSolutionSDK.HttpRequest
         }
         // A ranged request succeeds only on 206; a 200 means the server sent the whole file, which
         // counts as an error here.
-        return range_ ? web_.responseCode != 206L : web_.responseCode != 200L;
+        return range_ ? web_.responseCode != 206 : web_.responseCode != 200;
     }
 
     public string ErrorMessage()

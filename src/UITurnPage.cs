@@ -24,7 +24,7 @@ public class UITurnPage : MonoBehaviour {
         //注意这里是-v.y,因为v.y是负的,变成适合正常数学计算
         float rad = Mathf.Atan2(v.x, -v.y);
         // Zero when the corner is straight below the pivot.
-        float angle = rad * 180 / 3.1415927f;
+        float angle = rad * 180 / Mathf.PI;
         float angle_1 = angle * 2;
         // Mask and shadow sit on the fold line, halfway between pivot and corner, at half the
         // front page's rotation.
