@@ -34,7 +34,6 @@ public class LuaFramework_SoundManagerWrap
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int ProLoadingSoundAssetBound(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// CheckArgsCount throws if the count is not exactly 3, so optional trailing arguments
@@ -46,21 +45,19 @@ public class LuaFramework_SoundManagerWrap
 			soundManager.ProLoadingSoundAssetBound(value, value2);
 			// The return value is the number of values pushed for Lua, and 0 means the call
 			// returns nothing.
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
 			// Every wrapper converts C# exceptions into Lua errors here. Letting an exception
 			// escape through the native call boundary would not be caught by Lua.
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int CanPlayBackSound(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
@@ -68,19 +65,17 @@ public class LuaFramework_SoundManagerWrap
 			bool b = soundManager.CanPlayBackSound();
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
 			// One boolean has been pushed, so 1 tells Lua that there is a single return value.
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int PlayBacksound(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// This call takes a name, a flag and a clip after the manager, exactly 4 slots in all.
@@ -92,168 +87,150 @@ public class LuaFramework_SoundManagerWrap
 			bool playerPrefs = LuaInterface.LuaDLL.luaL_checkboolean(L, 3);
 			UnityEngine.AudioClip background = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 4, typeof(UnityEngine.AudioClip));
 			soundManager.PlayBacksound(value, playerPrefs, background);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int CanPlaySoundEffect(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			bool b = soundManager.CanPlaySoundEffect();
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int Play(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			UnityEngine.AudioClip audioClip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
 			soundManager.Play(audioClip);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int PlayVoice(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
 			soundManager.PlayVoice(clip);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int StopEffect(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			soundManager.StopEffect();
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int StopVoice(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			soundManager.StopVoice();
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int StopBackGround(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			soundManager.StopBackGround();
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int PlayClip(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			UnityEngine.AudioClip audioClip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
 			soundManager.PlayClip(audioClip);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int PlayVoiceClip(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
 			soundManager.PlayVoiceClip(clip);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int Play3D(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Play3D takes its own overloads by argument count instead of CheckArgsCount: 4
@@ -269,10 +246,9 @@ public class LuaFramework_SoundManagerWrap
 				// The 4-argument form passes 0f as the start time, so it behaves like the
 				// 5-argument form called with 0.
 				soundManager.Play3D(clip, go, loop, 0f);
-				result = 0;
 				// Returning here skips the luaL_throw below. If this return is removed, a valid
 				// call would fall through into the error.
-				return result;
+				return 0;
 			}
 			if (num == 5)
 			{
@@ -284,43 +260,38 @@ public class LuaFramework_SoundManagerWrap
 				// passes through unchanged, while values beyond float precision are rounded.
 				float startTime = (float)LuaInterface.LuaDLL.luaL_checknumber(L, 5);
 				soundManager2.Play3D(clip2, go2, loop2, startTime);
-				result = 0;
-				return result;
+				return 0;
 			}
-			// luaL_throw raises a Lua error rather than returning normally, so the value kept in
-			// result only satisfies the compiler's definite-assignment rule.
-			result = LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to method: LuaFramework.SoundManager.Play3D");
+			// luaL_throw raises a Lua error rather than returning normally, so the value returned
+			// here only satisfies the compiler.
+			return LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to method: LuaFramework.SoundManager.Play3D");
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int Stop3D(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 			UnityEngine.GameObject go = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.GameObject));
 			soundManager.Stop3D(go);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
 	private static int op_Equality(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
@@ -333,12 +304,11 @@ public class LuaFramework_SoundManagerWrap
 			// object compares equal to nil.
 			bool b = object2 == object3;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 }

@@ -19,39 +19,35 @@ public class UIImageGrayWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int SetUIGray(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			Image image = (Image)ToLua.CheckObject<Image>(L, 1);
 			UIImageGray.SetUIGray(image);
 			// Zero results are pushed back to Lua.
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
 			// Turns the caught exception into a Lua error so it never crosses the native boundary;
 			// the value it returns is handed back to Lua.
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Recovery(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			Image image = (Image)ToLua.CheckObject<Image>(L, 1);
 			UIImageGray.Recovery(image);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 }

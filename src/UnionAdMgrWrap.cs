@@ -47,7 +47,6 @@ public class UnionAdMgrWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int _CreateUnionAdMgr(IntPtr L)
 	{
-		int result;
 		try
 		{
 			int num = LuaDLL.lua_gettop(L);
@@ -57,62 +56,56 @@ public class UnionAdMgrWrap
 			{
 				UnionAdMgr o = new UnionAdMgr();
 				ToLua.PushObject(L, o);
-				result = 1;
+				return 1;
 			}
 			else
 			{
-				result = LuaDLL.luaL_throw(L, "invalid arguments to ctor method: UnionAdMgr.New");
+				return LuaDLL.luaL_throw(L, "invalid arguments to ctor method: UnionAdMgr.New");
 			}
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int RewardADReady(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			bool b = unionAdMgr.RewardADReady();
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int FullScreeVideoReady(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			bool b = unionAdMgr.FullScreeVideoReady();
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int FullScreenVideoAdLoaded(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -122,19 +115,17 @@ public class UnionAdMgrWrap
 			int adType = (int)LuaDLL.luaL_checknumber(L, 2);
 			string adID = ToLua.CheckString(L, 3);
 			unionAdMgr.FullScreenVideoAdLoaded(adType, adID);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UnionRewardAdHandlerLoaded(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -144,19 +135,17 @@ public class UnionAdMgrWrap
 			int adType = (int)LuaDLL.luaL_checknumber(L, 2);
 			string adID = ToLua.CheckString(L, 3);
 			unionAdMgr.UnionRewardAdHandlerLoaded(adType, adID);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Instance(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Instance is static and checks for zero arguments, so Lua must call it with a dot.
@@ -164,182 +153,162 @@ public class UnionAdMgrWrap
 			ToLua.CheckArgsCount(L, 0);
 			UnionAdMgr o = UnionAdMgr.Instance();
 			ToLua.PushObject(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UpdateCheck(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// UpdateCheck is static as well and takes no arguments, so a colon call fails here.
 			ToLua.CheckArgsCount(L, 0);
 			UnionAdMgr.UpdateCheck();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int LoadFullScreenVideoAd(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.LoadFullScreenVideoAd();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int ShowFullScreenVideoAd(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.ShowFullScreenVideoAd();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int LoadRewardAd(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.LoadRewardAd();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int ShowRewardAd(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.ShowRewardAd();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int DisposeRewardAds(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.DisposeRewardAds();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int DisposeFullScreenVideoAd(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			unionAdMgr.DisposeFullScreenVideoAd();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int PrintLog(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject<UnionAdMgr>(L, 1);
 			string str = ToLua.CheckString(L, 2);
 			unionAdMgr.PrintLog(str);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_unionQueue(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The queue is static, so this pushes it whatever receiver Lua supplied.
 			ToLua.PushObject(L, UnionAdMgr.unionQueue);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_FullScreenVideoID(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			// ToObject does not type-check the way CheckObject does. A nil or foreign receiver
@@ -349,33 +318,30 @@ public class UnionAdMgrWrap
 			UnionAdMgr unionAdMgr = (UnionAdMgr)obj;
 			string fullScreenVideoID = unionAdMgr.FullScreenVideoID;
 			LuaDLL.lua_pushstring(L, fullScreenVideoID);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index FullScreenVideoID on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index FullScreenVideoID on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_RewardAdID(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)obj;
 			string rewardAdID = unionAdMgr.RewardAdID;
 			LuaDLL.lua_pushstring(L, rewardAdID);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index RewardAdID on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index RewardAdID on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
@@ -400,27 +366,24 @@ public class UnionAdMgrWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_unionQueue(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// unionQueue is static, so the receiver at index 1 is never read. Only a Queue<Action>
 			// is accepted as the new value.
 			Queue<Action> unionQueue = (Queue<Action>)ToLua.CheckObject<Queue<Action>>(L, 2);
 			UnionAdMgr.unionQueue = unionQueue;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_FullScreenVideoID(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			// A nil receiver fails in the same way as in the getter. The value sits at index 2
@@ -429,39 +392,35 @@ public class UnionAdMgrWrap
 			UnionAdMgr unionAdMgr = (UnionAdMgr)obj;
 			string fullScreenVideoID = ToLua.CheckString(L, 2);
 			unionAdMgr.FullScreenVideoID = fullScreenVideoID;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index FullScreenVideoID on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index FullScreenVideoID on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_RewardAdID(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			UnionAdMgr unionAdMgr = (UnionAdMgr)obj;
 			string rewardAdID = ToLua.CheckString(L, 2);
 			unionAdMgr.RewardAdID = rewardAdID;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index RewardAdID on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index RewardAdID on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_unionFullScreenHandler(IntPtr L)
 	{
-		int result;
 		try
 		{
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject(L, 1, typeof(UnionAdMgr));
@@ -475,8 +434,7 @@ public class UnionAdMgrWrap
 				// Lua code cannot assign this event directly. Only `+=` and `-=` hand over an
 				// EventObject userdata, so any other value on the right-hand side is rejected here
 				// with no change to the subscriber list.
-				result = LuaDLL.luaL_throw(L, "The event 'UnionAdMgr.unionFullScreenHandler' can only appear on the left hand side of += or -= when used outside of the type 'UnionAdMgr'");
-				return result;
+				return LuaDLL.luaL_throw(L, "The event 'UnionAdMgr.unionFullScreenHandler' can only appear on the left hand side of += or -= when used outside of the type 'UnionAdMgr'");
 			}
 			// An EventObject whose op is neither Add nor Sub falls through both branches and
 			// returns 0 without touching the event.
@@ -490,19 +448,17 @@ public class UnionAdMgrWrap
 				UnionAdMgr.UnionFullScreenHandler tmp2 = (UnionAdMgr.UnionFullScreenHandler)eventObject.func;
 				unionAdMgr.unionFullScreenHandler -= tmp2;
 			}
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_unionRewardAdHandler(IntPtr L)
 	{
-		int result;
 		try
 		{
 			UnionAdMgr unionAdMgr = (UnionAdMgr)ToLua.CheckObject(L, 1, typeof(UnionAdMgr));
@@ -513,8 +469,7 @@ public class UnionAdMgrWrap
 			}
 			else
 			{
-				result = LuaDLL.luaL_throw(L, "The event 'UnionAdMgr.unionRewardAdHandler' can only appear on the left hand side of += or -= when used outside of the type 'UnionAdMgr'");
-				return result;
+				return LuaDLL.luaL_throw(L, "The event 'UnionAdMgr.unionRewardAdHandler' can only appear on the left hand side of += or -= when used outside of the type 'UnionAdMgr'");
 			}
 			if (eventObject.op == EventOp.Add)
 			{
@@ -526,19 +481,17 @@ public class UnionAdMgrWrap
 				UnionAdMgr.UnionRewardAdHandler tmp2 = (UnionAdMgr.UnionRewardAdHandler)eventObject.func;
 				unionAdMgr.unionRewardAdHandler -= tmp2;
 			}
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UnionAdMgr_UnionRewardAdHandler(IntPtr L)
 	{
-		int result;
 		try
 		{
 			int num = LuaDLL.lua_gettop(L);
@@ -557,19 +510,17 @@ public class UnionAdMgrWrap
 				Delegate obj2 = DelegateTraits<UnionAdMgr.UnionRewardAdHandler>.Create(func, self);
 				ToLua.Push(L, obj2);
 			}
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UnionAdMgr_UnionFullScreenHandler(IntPtr L)
 	{
-		int result;
 		try
 		{
 			int num = LuaDLL.lua_gettop(L);
@@ -588,12 +539,11 @@ public class UnionAdMgrWrap
 				Delegate obj2 = DelegateTraits<UnionAdMgr.UnionFullScreenHandler>.Create(func, self);
 				ToLua.Push(L, obj2);
 			}
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }
