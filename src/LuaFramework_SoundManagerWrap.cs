@@ -40,9 +40,9 @@ public class LuaFramework_SoundManagerWrap
 			// are rejected rather than ignored.
 			LuaInterface.ToLua.CheckArgsCount(L, 3);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
-			string value = LuaInterface.ToLua.CheckString(L, 2);
-			UnityEngine.AudioClip value2 = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.AudioClip));
-			soundManager.ProLoadingSoundAssetBound(value, value2);
+			string name = LuaInterface.ToLua.CheckString(L, 2);
+			UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.AudioClip));
+			soundManager.ProLoadingSoundAssetBound(name, clip);
 			// The return value is the number of values pushed for Lua, and 0 means the call
 			// returns nothing.
 			return 0;
@@ -81,12 +81,12 @@ public class LuaFramework_SoundManagerWrap
 			// This call takes a name, a flag and a clip after the manager, exactly 4 slots in all.
 			LuaInterface.ToLua.CheckArgsCount(L, 4);
 			LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
-			string value = LuaInterface.ToLua.CheckString(L, 2);
+			string name = LuaInterface.ToLua.CheckString(L, 2);
 			// luaL_checkboolean raises a Lua error for a non-boolean third argument, including
 			// nil.
 			bool playerPrefs = LuaInterface.LuaDLL.luaL_checkboolean(L, 3);
 			UnityEngine.AudioClip background = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 4, typeof(UnityEngine.AudioClip));
-			soundManager.PlayBacksound(value, playerPrefs, background);
+			soundManager.PlayBacksound(name, playerPrefs, background);
 			return 0;
 		}
 		catch (System.Exception e)
@@ -236,8 +236,8 @@ public class LuaFramework_SoundManagerWrap
 			// Play3D takes its own overloads by argument count instead of CheckArgsCount: 4
 			// arguments play from the start, 5 add a start time, and any other count raises a Lua
 			// error.
-			int num = LuaInterface.LuaDLL.lua_gettop(L);
-		    if (num == 4)
+			int count = LuaInterface.LuaDLL.lua_gettop(L);
+		    if (count == 4)
 			{
 			    LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
 				UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
@@ -250,16 +250,16 @@ public class LuaFramework_SoundManagerWrap
 				// call would fall through into the error.
 				return 0;
 			}
-			if (num == 5)
+			if (count == 5)
 			{
-			    LuaFramework.SoundManager soundManager2 = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
-				UnityEngine.AudioClip clip2 = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
-				UnityEngine.GameObject go2 = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.GameObject));
-				bool loop2 = LuaInterface.LuaDLL.luaL_checkboolean(L, 4);
+			    LuaFramework.SoundManager soundManager = (LuaFramework.SoundManager)LuaInterface.ToLua.CheckObject<LuaFramework.SoundManager>(L, 1);
+				UnityEngine.AudioClip clip = (UnityEngine.AudioClip)LuaInterface.ToLua.CheckObject(L, 2, typeof(UnityEngine.AudioClip));
+				UnityEngine.GameObject go = (UnityEngine.GameObject)LuaInterface.ToLua.CheckObject(L, 3, typeof(UnityEngine.GameObject));
+				bool loop = LuaInterface.LuaDLL.luaL_checkboolean(L, 4);
 				// Lua numbers arrive as double and are narrowed to float here. For example, 1.25
 				// passes through unchanged, while values beyond float precision are rounded.
 				float startTime = (float)LuaInterface.LuaDLL.luaL_checknumber(L, 5);
-				soundManager2.Play3D(clip2, go2, loop2, startTime);
+				soundManager.Play3D(clip, go, loop, startTime);
 				return 0;
 			}
 			// luaL_throw raises a Lua error rather than returning normally, so the value returned
@@ -298,11 +298,11 @@ public class LuaFramework_SoundManagerWrap
 			// ToObject is used here instead of CheckObject so either side of the comparison may be
 			// any wrapped object or nil. A non-UnityEngine.Object value makes the cast throw, and
 			// the catch reports that throw to Lua.
-			UnityEngine.Object object2 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
-			UnityEngine.Object object3 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
 			// This compares through UnityEngine.Object's overloaded ==, so a destroyed Unity
 			// object compares equal to nil.
-			bool b = object2 == object3;
+			bool b = arg0 == arg1;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
 			return 1;
 		}

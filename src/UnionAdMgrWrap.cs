@@ -49,10 +49,10 @@ public class UnionAdMgrWrap
 	{
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Only the parameterless constructor is exposed. Passing any argument to New raises a
 			// Lua error instead of picking an overload.
-			if (num == 0)
+			if (count == 0)
 			{
 				UnionAdMgr o = new UnionAdMgr();
 				ToLua.PushObject(L, o);
@@ -445,8 +445,8 @@ public class UnionAdMgrWrap
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				UnionAdMgr.UnionFullScreenHandler tmp2 = (UnionAdMgr.UnionFullScreenHandler)eventObject.func;
-				unionAdMgr.unionFullScreenHandler -= tmp2;
+				UnionAdMgr.UnionFullScreenHandler tmp = (UnionAdMgr.UnionFullScreenHandler)eventObject.func;
+				unionAdMgr.unionFullScreenHandler -= tmp;
 			}
 			return 0;
 		}
@@ -478,8 +478,8 @@ public class UnionAdMgrWrap
 			}
 			else if (eventObject.op == EventOp.Sub)
 			{
-				UnionAdMgr.UnionRewardAdHandler tmp2 = (UnionAdMgr.UnionRewardAdHandler)eventObject.func;
-				unionAdMgr.unionRewardAdHandler -= tmp2;
+				UnionAdMgr.UnionRewardAdHandler tmp = (UnionAdMgr.UnionRewardAdHandler)eventObject.func;
+				unionAdMgr.unionRewardAdHandler -= tmp;
 			}
 			return 0;
 		}
@@ -494,12 +494,12 @@ public class UnionAdMgrWrap
 	{
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
 			// With exactly one argument, the delegate calls the function on its own. Any other
 			// count expects a Lua table at index 2, bound as self for each call. With no arguments
 			// at all, CheckLuaFunction fails first.
-			if (num == 1)
+			if (count == 1)
 			{
 				Delegate obj = DelegateTraits<UnionAdMgr.UnionRewardAdHandler>.Create(func);
 				ToLua.Push(L, obj);
@@ -507,8 +507,8 @@ public class UnionAdMgrWrap
 			else
 			{
 				LuaTable self = ToLua.CheckLuaTable(L, 2);
-				Delegate obj2 = DelegateTraits<UnionAdMgr.UnionRewardAdHandler>.Create(func, self);
-				ToLua.Push(L, obj2);
+				Delegate obj = DelegateTraits<UnionAdMgr.UnionRewardAdHandler>.Create(func, self);
+				ToLua.Push(L, obj);
 			}
 			return 1;
 		}
@@ -523,12 +523,12 @@ public class UnionAdMgrWrap
 	{
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
 			// The argument count decides binding in the same way as
 			// UnionAdMgr_UnionRewardAdHandler: one argument means no self, more means a table at
 			// index 2.
-			if (num == 1)
+			if (count == 1)
 			{
 				Delegate obj = DelegateTraits<UnionAdMgr.UnionFullScreenHandler>.Create(func);
 				ToLua.Push(L, obj);
@@ -536,8 +536,8 @@ public class UnionAdMgrWrap
 			else
 			{
 				LuaTable self = ToLua.CheckLuaTable(L, 2);
-				Delegate obj2 = DelegateTraits<UnionAdMgr.UnionFullScreenHandler>.Create(func, self);
-				ToLua.Push(L, obj2);
+				Delegate obj = DelegateTraits<UnionAdMgr.UnionFullScreenHandler>.Create(func, self);
+				ToLua.Push(L, obj);
 			}
 			return 1;
 		}
