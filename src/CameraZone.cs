@@ -56,29 +56,29 @@ public class CameraZone : MonoBehaviour {
 
         pos = this.transform.worldToLocalMatrix.MultiplyVector(pos);
 
-        bool flag = false;
+        bool clamped = false;
 
         // Max keeps the X range non-negative; when dist exceeds Zone.x, the camera is pinned to
         // the zone centre on X.
         float x = Mathf.Max(Zone.x - dist, 0);
         if (pos.x < -x * 0.5f || pos.x > x * 0.5f) {
-            flag = true;
+            clamped = true;
             pos.x = Mathf.Clamp(pos.x, -x * 0.5f, x * 0.5f);
         }
 
         if (pos.y < -Zone.y * 0.5f || pos.y > Zone.y * 0.5f) {
-            flag = true;
+            clamped = true;
             pos.y = Mathf.Clamp(pos.y, -Zone.y * 0.5f, Zone.y * 0.5f);
         }
 
         if (pos.z < -Zone.z * 0.5f || pos.z > Zone.z * 0.5f) {
-            flag = true;
+            clamped = true;
             pos.z = Mathf.Clamp(pos.z, -Zone.z * 0.5f, Zone.z * 0.5f);
         }
 
         // The camera is moved only when an axis was clamped, so positions already inside are left
         // as they are.
-        if (flag) {
+        if (clamped) {
             pos = this.transform.localToWorldMatrix.MultiplyVector(pos);
             camera.transform.position = this.transform.position + pos;
         }
